@@ -1,0 +1,10 @@
+namespace Monetization.Services.TextProviders.InApp
+{
+    public interface IInAppPaymentTextProvider
+    {
+        /// <summary>
+        /// Supplies only a title, matching IInAppPaymentViewModel.Title.
+        /// </summary>
+        string Title { get; }
+    }
+}
