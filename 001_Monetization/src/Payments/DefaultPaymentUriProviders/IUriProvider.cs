@@ -1,0 +1,9 @@
+using System;
+
+namespace Monetization.Payments.DefaultPaymentUriProviders
+{
+    public interface IUriProvider
+    {
+        Uri GetUri();
+    }
+}

@@ -1,0 +1,9 @@
+namespace Monetization.Payments.PriceProvidersInterfaces
+{
+    public interface IDiscountPriceProvider
+    {
+        decimal GetDiscountPrice();
+        /// <summary>The discount in percent.</summary>
+        int GetDiscount();
+    }
+}

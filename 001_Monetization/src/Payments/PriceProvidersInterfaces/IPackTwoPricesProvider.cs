@@ -1,0 +1,8 @@
+namespace Monetization.Payments.PriceProvidersInterfaces
+{
+    public interface IPackTwoPricesProvider
+    {
+        decimal GetOneYearPrice();
+        decimal GetUnlimitedPrice();
+    }
+}

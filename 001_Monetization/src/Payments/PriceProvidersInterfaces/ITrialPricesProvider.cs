@@ -1,0 +1,8 @@
+namespace Monetization.Payments.PriceProvidersInterfaces
+{
+    public interface ITrialPricesProvider
+    {
+        decimal GetInitialTrialPeriodPrice();
+        decimal GetTrialPeriodPrice();
+    }
+}

@@ -1,0 +1,12 @@
+namespace Monetization.Payments.Stripe.CardParsing
+{
+    public class CardParseResult
+    {
+        public CardParseResult(string maskedCardNumber)
+        {
+            MaskedCardNumber = maskedCardNumber;
+        }
+
+        public string MaskedCardNumber { get; }
+    }
+}
