@@ -122,7 +122,7 @@ namespace Monetization.Packs.ExitOfferWithFastSpring
             {
                 _triggersStack.Push(trigger);
                 var triggerWithParameters = WrapTriggerWithParameters(trigger);
-                _stateMachine.Fire(triggerWithParameters, parameters);
+                _stateMachine.Fire(triggerWithParameters, (object) parameters);
             }
             catch (InvalidOperationException e)
             {

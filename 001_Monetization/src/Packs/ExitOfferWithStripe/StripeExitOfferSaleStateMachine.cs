@@ -10,7 +10,6 @@ using Toggling;
 
 namespace Monetization.Packs.ExitOfferWithStripe
 {
-    using StripeShoppingCart;
     using State = StripeExitOfferSellingState;
     using Trigger = StripeExitOfferStateMachineTrigger;
 
@@ -164,7 +163,7 @@ namespace Monetization.Packs.ExitOfferWithStripe
             {
                 _triggersStack.Push(trigger);
                 var triggerWithParameters = WrapTriggerWithParameters(trigger);
-                _stateMachine.Fire(triggerWithParameters, parameters);
+                _stateMachine.Fire(triggerWithParameters, (object) parameters);
             }
             catch (InvalidOperationException e)
             {

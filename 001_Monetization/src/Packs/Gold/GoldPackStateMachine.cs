@@ -170,7 +170,7 @@ namespace Monetization.Packs.Gold
 				_triggersStack.Push(trigger);
 				var wrapTriggerWithParameters = WrapTriggerWithParameters(trigger);
 				
-				_stateMachine.Fire(wrapTriggerWithParameters, parameters);
+				_stateMachine.Fire(wrapTriggerWithParameters, (object) parameters);
 			}
 			catch (InvalidOperationException e)
 			{

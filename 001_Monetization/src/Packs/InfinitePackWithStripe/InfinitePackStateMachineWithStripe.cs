@@ -189,7 +189,7 @@ namespace Monetization.Packs.InfinitePackWithStripe
 				_triggersStack.Push(trigger);
 				var wrapTriggerWithParameters = WrapTriggerWithParameters(trigger);
 
-				_stateMachine.Fire(wrapTriggerWithParameters, parameters);
+				_stateMachine.Fire(wrapTriggerWithParameters, (object) parameters);
 			}
 			catch (InvalidOperationException e)
 			{

@@ -173,7 +173,7 @@ namespace Monetization.Packs.SuperSpeedWithFastSpring
             {
                 _triggersStack.Push(trigger);
                 var triggerWithParam = WrapTriggerWithParameters(trigger);
-                _stateMachine.Fire(triggerWithParam, parameters);
+                _stateMachine.Fire(triggerWithParam, (object) parameters);
             }
             catch (InvalidOperationException e)
             {

@@ -175,7 +175,7 @@ namespace Monetization.Packs.WebWithFastSpring
             {
                 _triggersStack.Push(trigger);
                 var triggerWithParam = WrapTriggerWithParameters(trigger);
-                _stateMachine.Fire(triggerWithParam, parameters);
+                _stateMachine.Fire(triggerWithParam, (object) parameters);
             }
             catch (InvalidOperationException e)
             {

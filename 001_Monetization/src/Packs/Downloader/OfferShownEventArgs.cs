@@ -1,0 +1,8 @@
+using System;
+
+namespace Monetization.Packs.Downloader
+{
+    public class OfferShownEventArgs : EventArgs
+    {
+    }
+}
