@@ -1,0 +1,10 @@
+namespace Monetization.Model
+{
+    /// <summary>
+    /// Which payment buttons an offer view shows.
+    /// </summary>
+    public enum PaymentButtonCountsVariants
+    {
+        PayPalAndCard
+    }
+}
