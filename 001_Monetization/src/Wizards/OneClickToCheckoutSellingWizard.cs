@@ -1,4 +1,3 @@
-using Common.Models;
 using Common.Tools;
 using Common.Tools.License;
 using Monetization.Packs;

@@ -3,7 +3,6 @@ using Analytics;
 using Analytics.Events.FVC;
 using Common.Features;
 using Common.DravotoDialogs;
-using Common.Models;
 using Common.Services;
 using Common.Tools;
 using Common.Tools.License;

@@ -3,7 +3,6 @@ using Analytics;
 using Analytics.Events.FAC;
 using Analytics.Events.ShoppingCartEvents;
 using Common.DravotoDialogs;
-using Common.Models;
 using Common.Services;
 using Common.Tools;
 using Common.Tools.License;

@@ -2,8 +2,6 @@ using Monetization.Packs;
 using Monetization.Packs.Mega;
 using Monetization.Payments;
 using Monetization.ResultHandlers;
-using Monetization.SellingStateMachines;
-using PriceMonitoring;
 using System;
 
 namespace Monetization.Wizards.Mega

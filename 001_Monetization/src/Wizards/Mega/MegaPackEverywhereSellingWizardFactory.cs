@@ -1,8 +1,6 @@
 using Analytics;
-using Common.Experiments.Tools;
 using Common.DravotoDialogs;
 using Common.Features;
-using Common.Models;
 using Common.Services;
 using Common.Tools;
 using Common.Tools.License;
@@ -10,7 +8,6 @@ using Monetization.Packs;
 using Monetization.Packs.Mega;
 using Monetization.Payments;
 using Monetization.Payments.PriceProvidersInterfaces;
-using Monetization.Properties;
 using Monetization.Resources;
 using Monetization.Services;
 using Monetization.Services.AnalyticsSenders;

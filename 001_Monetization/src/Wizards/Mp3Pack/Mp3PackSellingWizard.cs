@@ -2,7 +2,6 @@ using System;
 using Analytics;
 using Analytics.Events.FVC;
 using Common.Features;
-using Common.Models;
 using Monetization.Packs;
 using Monetization.Packs.Mp3Pack;
 using Monetization.Payments;
@@ -174,7 +173,7 @@ namespace Monetization.Wizards.Mp3Pack
             // validation.
             _packSaleUiService.ExecuteInDisabledKeyEnterContext(() =>
             {
-                keyValidationResult = _licenseChecker.CheckKey(e.Key, allowTrial:true);
+                keyValidationResult = _licenseChecker.CheckKey(e.Key, tryRequestKey:true);
             });
 
             // The reactivation service sees the result before the UI applies it.

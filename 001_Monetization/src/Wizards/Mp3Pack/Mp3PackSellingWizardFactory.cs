@@ -1,6 +1,5 @@
 using Common.Features;
 using Common.DravotoDialogs;
-using Common.Models;
 using Common.Tools;
 using Common.Tools.License;
 using Monetization.Packs;

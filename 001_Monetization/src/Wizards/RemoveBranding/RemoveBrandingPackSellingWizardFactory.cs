@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Analytics;
 using Analytics.Events.FVC;
 using Common.DravotoDialogs;
-using Common.Models;
 using Common.Services;
 using Common.Tools;
 using Common.Tools.License;

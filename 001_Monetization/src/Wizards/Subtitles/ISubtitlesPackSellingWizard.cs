@@ -1,6 +1,5 @@
 using Monetization.Packs.Subtitles;
 using Monetization.ResultHandlers;
-using Monetization.Services.Subtitles;
 using System;
 
 namespace Monetization.Wizards.Subtitles

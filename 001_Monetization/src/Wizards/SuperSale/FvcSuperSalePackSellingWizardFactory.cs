@@ -1,5 +1,4 @@
 using Common.DravotoDialogs;
-using Common.Models;
 using Common.Services;
 using Common.Tools;
 using Common.Tools.License;
@@ -13,7 +12,6 @@ using Monetization.Services.ReactivateKey;
 using Monetization.Services.SuperSale;
 using Monetization.Services.TextProviders;
 using Monetization.Services.TextProviders.PackForms;
-using Monetization.Services.TextProviders.PackForms.SuperSalePack;
 using Monetization.ViewModels;
 using System.Globalization;
 

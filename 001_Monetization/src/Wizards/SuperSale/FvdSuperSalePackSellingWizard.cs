@@ -1,7 +1,6 @@
 using Analytics;
 using Analytics.Events.FVC;
 using Analytics.Events.FVC.SuperSale;
-using Common.Models;
 using Common.Tools;
 using Common.Tools.License;
 using Monetization.Packs;

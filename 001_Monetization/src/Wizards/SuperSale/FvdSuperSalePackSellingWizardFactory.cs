@@ -1,7 +1,6 @@
 using Monetization.Packs;
 using Monetization.Packs.SuperSale;
 using Common.DravotoDialogs;
-using Common.Models;
 using Monetization.Services;
 using Monetization.Services.TextProviders;
 using Monetization.Services.TextProviders.PackForms;

@@ -1,5 +1,4 @@
 using System;
-using InAppPurchases.Monetization.SellingControllers;
 using Monetization.Services;
 using Monetization.ResultHandlers;
 using Monetization.Packs.SuperSpeedWithFastSpring;

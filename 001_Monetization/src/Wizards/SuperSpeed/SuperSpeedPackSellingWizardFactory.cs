@@ -2,7 +2,6 @@ using System.Linq;
 using Analytics;
 using Common.Features;
 using Common.DravotoDialogs;
-using Common.Models;
 using Common.Services;
 using Common.Tools;
 using Common.Tools.License;
@@ -107,7 +106,7 @@ namespace Monetization.Wizards.SuperSpeed
 
             var packViewModelsFactory = new PackViewModelsFactory(_keyValidationTextProvider, 
                 packFormsTextProvider, packFeaturesTextProvider, _offerDesignProvider,
-                discountOfferViewModelFactory, offers, isSingleOffer: false);
+                discountOfferViewModelFactory, offers, isPackBought: false);
             var packSaleUiService = new PackSaleUiService(packViewModelsFactory, _navigator, _dialogShower);
             return new SuperSpeedPackSellingWizard(_superSpeedPack,
                 _superSpeedPackLicenseChecker,

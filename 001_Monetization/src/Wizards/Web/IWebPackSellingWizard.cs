@@ -1,5 +1,4 @@
 using System;
-using Monetization.Extensions;
 using Monetization.Packs.WebWithFastSpring;
 using Monetization.ResultHandlers;
 using Monetization.ViewModels;
