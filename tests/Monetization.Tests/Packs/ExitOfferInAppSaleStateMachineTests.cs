@@ -44,7 +44,6 @@ namespace Monetization.Tests.Packs
             Assert.True(_machine.HasKeyBeenActivatedAutomatically());
             _machine.Fire(Trigger.EnterKeyAccept, "K1");
             _machine.Fire(Trigger.SuccessDialogShow);
-            _machine.Fire(Trigger.SuccessDialogOkClicked);
 
             Assert.Equal(new[] { "Offer", "InApp", "InAppClosed", "Waiting", "ReceivedKey", "Typing K1", "Accept K1", "Success", "Completed in Completed" }, _events);
             Assert.Equal(State.Initial, _machine.CurrentState);

@@ -34,8 +34,6 @@ namespace Monetization.Tests.Packs
             _machine.Fire(Trigger.EnterKeyTyping, "K12");
             _machine.Fire(Trigger.EnterKeyAccept, "K12");
             _machine.Fire(Trigger.SuccessDialogShow);
-            Assert.Equal(FvcSuperSalePackSellingState.SuccessDialog, _machine.CurrentState);
-            _machine.Fire(Trigger.SuccessDialogOkClicked);
 
             Assert.Equal(new[] { "Checkout", "EnterKey", "Typing K1", "Typing K12", "Accept K12", "Success", "Completed in Completed" }, _events);
             Assert.Equal(FvcSuperSalePackSellingState.Initial, _machine.CurrentState);

@@ -37,7 +37,6 @@ namespace Monetization.Tests.Packs
             _machine.Fire(Trigger.EnterKeyTyping, "K1");
             _machine.Fire(Trigger.EnterKeyAccept, "K1");
             _machine.Fire(Trigger.SuccessDialogShow);
-            _machine.Fire(Trigger.SuccessDialogOkClicked);
 
             Assert.Equal(new[] { "Offer", checkout, "EnterKey", "Typing K1", "Accept K1", "Success", "Completed in Completed" }, _events);
             Assert.Equal(FvdSuperSalePackSellingState.Initial, _machine.CurrentState);

@@ -41,7 +41,6 @@ namespace Monetization.Tests.Packs
             _machine.Fire(T.EnterKeyTyping, "M");
             _machine.Fire(T.EnterKeyAccept, "M");
             _machine.Fire(T.SuccessDialogShow);
-            _machine.Fire(T.SuccessDialogOkClicked);
 
             Assert.Equal(new[] { "OfferShow", "PayPal True False", "EnterKeyShow", "Typing M", "Accept M", "SuccessDialog", "Completed" }, _events);
             Assert.Equal(S.Initial, _machine.CurrentState);
@@ -78,7 +77,6 @@ namespace Monetization.Tests.Packs
             Assert.True(_machine.HasKeyBeenActivatedAutomatically());
             _machine.Fire(T.EnterKeyAccept, "R");
             _machine.Fire(T.SuccessDialogShow);
-            _machine.Fire(T.CloseClicked);
 
             Assert.Equal("OfferShow FastSpring True False InAppClosed EnterReceivedKeyShow Typing R Accept R SuccessDialog Completed", string.Join(" ", _events));
             Assert.Equal(S.Initial, _machine.CurrentState);

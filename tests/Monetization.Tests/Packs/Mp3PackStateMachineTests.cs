@@ -38,8 +38,6 @@ namespace Monetization.Tests.Packs
             _machine.Fire(T.EnterKeyTyping, "ABC");
             _machine.Fire(T.EnterKeyAccept, "ABC");
             _machine.Fire(T.SuccessDialogShow);
-            Assert.Equal(Mp3PackSellingState.SuccessDialog, _machine.CurrentState);
-            _machine.Fire(T.SuccessDialogOkClicked);
 
             Assert.Equal(new[] { "OfferShow", "PayPal True", "EnterKeyShow", "Typing AB", "Typing ABC", "Accept ABC", "SuccessDialog", "Completed Completed" }, _events);
             Assert.Equal(Mp3PackSellingState.Initial, _machine.CurrentState);

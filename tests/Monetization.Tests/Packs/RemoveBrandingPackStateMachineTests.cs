@@ -37,7 +37,6 @@ namespace Monetization.Tests.Packs
             _machine.Fire(T.EnterKeyTyping, "KEY");
             _machine.Fire(T.EnterKeyAccept, "KEY");
             _machine.Fire(T.SuccessDialogShow);
-            _machine.Fire(T.CloseClicked);
 
             Assert.Equal(new[] { "OfferShow", "FastSpring True", "EnterKeyShow", "Typing KEY", "Accept KEY", "SuccessDialog", "Completed" }, _events);
             Assert.Equal(RemoveBrandingPackSellingState.Initial, _machine.CurrentState);

@@ -38,7 +38,6 @@ namespace Monetization.Tests.Packs
             _machine.Fire(T.EnterKeyTyping, "S1");
             _machine.Fire(T.EnterKeyAccept, "S1");
             _machine.Fire(T.SuccessDialogShow);
-            _machine.Fire(T.SuccessDialogOkClicked);
 
             Assert.Equal(new[] { "OfferShow", "PayPal True", "EnterKeyShow", "Typing S1", "Accept S1", "SuccessDialog", "Completed" }, _events);
             Assert.Equal(S.Initial, _machine.CurrentState);

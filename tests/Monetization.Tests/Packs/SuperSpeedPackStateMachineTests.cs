@@ -37,7 +37,6 @@ namespace Monetization.Tests.Packs
             _machine.Fire(T.EnterKeyTyping, "AB");
             _machine.Fire(T.EnterKeyAccept, "AB");
             _machine.Fire(T.SuccessDialogShow);
-            _machine.Fire(T.SuccessDialogOkClicked);
 
             Assert.Equal(new[] { "OfferShow", "FastSpring True", "EnterKeyShow", "Typing AB", "Accept AB", "SuccessDialog", "Completed Completed" }, _events);
             Assert.Equal(S.Initial, _machine.CurrentState);

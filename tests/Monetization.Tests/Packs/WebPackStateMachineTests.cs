@@ -38,7 +38,6 @@ namespace Monetization.Tests.Packs
             _machine.Fire(T.EnterKeyTyping, "AB");
             _machine.Fire(T.EnterKeyAccept, "AB");
             _machine.Fire(T.SuccessDialogShow);
-            _machine.Fire(T.CloseClicked);
 
             Assert.Equal(new[] { "OfferShow", "PayPal True", "EnterKeyShow", "Typing A", "Typing AB", "Accept AB", "SuccessDialog", "Completed Completed" }, _events);
             Assert.Equal(S.Initial, _machine.CurrentState);

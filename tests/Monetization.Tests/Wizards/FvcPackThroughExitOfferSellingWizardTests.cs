@@ -62,7 +62,6 @@ namespace Monetization.Tests.Wizards
             Assert.True(Container.EnterKeyViewModel.IsVisible);
             Container.EnterKeyViewModel.Key = "KEY";
             Container.EnterKeyViewModel.EnterKeyCommand.Execute(null);
-            Container.CloseCommand.Execute(null);
 
             Assert.Equal(new[] { "pay paddle MegaPackExit" }, _host.Payments);
             Assert.Equal(new[] { "PD" }, PaymentSystemsClicked);
@@ -140,7 +139,6 @@ namespace Monetization.Tests.Wizards
             }
             Assert.Equal("AUTO-KEY", Container.EnterKeyViewModel.Key);
             Container.EnterKeyViewModel.EnterKeyCommand.Execute(null);
-            Container.CloseCommand.Execute(null);
 
             Assert.Equal(receivedBeforeTheCheckoutCloses ? "" : "polling stop after 20", string.Join(" ", _autoActivation.Calls));
             Assert.Equal("AUTO-KEY", _pack.ActivatedKey);

@@ -79,8 +79,7 @@ namespace Monetization.Tests.Wizards
             Assert.Contains("activation sent KEY", _host.Log);
             Assert.Contains("close SuperSalePackStateViewModel", _host.Log);
             Assert.Equal(!reactivate, _host.Log.Contains("success dialog"));
-            Container.CloseCommand.Execute(null);
-            Assert.Equal(1, _completed);
+            Assert.Equal(reactivate ? 0 : 1, _completed);
         }
     }
 }

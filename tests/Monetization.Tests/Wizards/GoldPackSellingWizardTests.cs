@@ -49,6 +49,24 @@ namespace Monetization.Tests.Wizards
             Assert.Equal(1, _completed);
         }
 
+        [Fact]
+        public void AcceptedKeyCompletesTheSaleOnceAfterTheSuccessDialogAndTheWizardStartsAgain()
+        {
+            _host.AcceptKeys = true;
+            var wizard = Create(GoldPackPurchaseFormSource.FromMenu);
+            wizard.Completed += () => Assert.Contains("success dialog", _host.Log);
+            wizard.Start();
+
+            Container.OfferViewModel.AlreadyHaveKeyCommand.Execute(null);
+            Container.EnterKeyViewModel.Key = "KEY";
+            Container.EnterKeyViewModel.EnterKeyCommand.Execute(null);
+
+            Assert.Equal(1, _completed);
+            Assert.Null(_host.Parameter("fvc_gold_pack_from"));
+            wizard.Start();
+            Assert.True(Container.OfferViewModel.IsVisible);
+        }
+
         [Theory]
         [InlineData(GoldPackPurchaseFormSource.FromDvd, "dvdmenu")]
         [InlineData(GoldPackPurchaseFormSource.FromHalfVideoAttentionPopup, null)]

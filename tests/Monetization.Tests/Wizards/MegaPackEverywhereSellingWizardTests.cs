@@ -89,7 +89,6 @@ namespace Monetization.Tests.Wizards
             _autoActivation.Receive("AUTO-KEY");
             Assert.Equal("AUTO-KEY", Container.EnterKeyViewModel.Key);
             Container.EnterKeyViewModel.EnterKeyCommand.Execute(null);
-            Container.CloseCommand.Execute(null);
 
             Assert.Equal(new[] { "pay inapp MP40" }, _host.Payments);
             Assert.Equal("AUTO-KEY", _pack.ActivatedKey);
@@ -151,7 +150,6 @@ namespace Monetization.Tests.Wizards
             Assert.Contains("activation sent KEY", _host.Log);
             Assert.Contains("close PackStateViewModel", _host.Log);
             Assert.Equal(!reactivate, _host.Log.Contains("success dialog"));
-            Container.CloseCommand.Execute(null);
             Assert.Equal(reactivate ? 0 : 1, _completed);
         }
 

@@ -66,7 +66,6 @@ namespace Monetization.Tests.Wizards
             Assert.Contains("activation sent KEY", _host.Log);
             Assert.Contains("close PackStateViewModel", _host.Log);
             Assert.Equal(!reactivate, _host.Log.Contains("success dialog"));
-            Container.CloseCommand.Execute(null);
             Assert.Equal(reactivate ? 0 : 1, _completed);
         }
     }

@@ -128,7 +128,7 @@ namespace Monetization.Packs.Gold
 				.Permit(GoldPackStateMachineTrigger.CloseClicked, GoldPackSellingState.Initial)
 				.OnEntryFrom(WrapTriggerWithParameters(GoldPackStateMachineTrigger.EnterKeyInstalledShow), OnEnterKeyInstalledShow);
 
-			// Unlike the infinite pack, this dialog waits for OK or close, and both end the flow.
+			// As in the infinite pack, OK is fired once the dialog's handlers return; both end the flow.
 			_stateMachine.Configure(GoldPackSellingState.SuccessDialog)
 				.Permit(GoldPackStateMachineTrigger.CloseClicked, GoldPackSellingState.Completed)
 				.Permit(GoldPackStateMachineTrigger.SuccessDialogOkClicked, GoldPackSellingState.Completed)
@@ -154,7 +154,7 @@ namespace Monetization.Packs.Gold
 
 		private void OnSuccessDialog()
 		{
-			_wrapper.Execute(() => SuccessDialog?.Invoke(this, EventArgs.Empty));
+			_wrapper.Execute(() => { SuccessDialog?.Invoke(this, EventArgs.Empty); _stateMachine.Fire(GoldPackStateMachineTrigger.SuccessDialogOkClicked); });
 		}
 
 		public GoldPackSellingState CurrentState { get; private set; }

@@ -138,9 +138,17 @@ namespace Monetization.Packs.RemoveBranding
 				                 });
 		}
 
+		/// <summary>
+		/// The host's dialog is over when the SuccessDialog handlers return, so the OK trigger is
+		/// fired right after them and the sale completes.
+		/// </summary>
 		private void OnSuccessDialog()
 		{
-			_wrapper.Execute(() => SuccessDialog?.Invoke(this, EventArgs.Empty));
+			_wrapper.Execute(() =>
+			{
+				SuccessDialog?.Invoke(this, EventArgs.Empty);
+				_stateMachine.Fire(RemoveBrandingPackStateMachineTrigger.SuccessDialogOkClicked);
+			});
 		}
 
 		/// <summary>

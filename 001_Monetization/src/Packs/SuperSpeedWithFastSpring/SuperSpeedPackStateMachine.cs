@@ -160,6 +160,7 @@ namespace Monetization.Packs.SuperSpeedWithFastSpring
             {
                 if (null != SuccessDialog)
                     SuccessDialog(this, EventArgs.Empty);
+                _stateMachine.Fire(SuperSpeedPackStateMachineTrigger.SuccessDialogOkClicked);
             });
         }
 

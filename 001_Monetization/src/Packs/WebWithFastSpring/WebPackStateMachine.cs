@@ -160,6 +160,7 @@ namespace Monetization.Packs.WebWithFastSpring
             {
                 if (null != SuccessDialog)
                     SuccessDialog(this, EventArgs.Empty);
+                _stateMachine.Fire(WebPackStateMachineTrigger.SuccessDialogOkClicked);
             });
         }
 
