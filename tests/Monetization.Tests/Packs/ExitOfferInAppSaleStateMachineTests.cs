@@ -12,7 +12,7 @@ namespace Monetization.Tests.Packs
     {
         private readonly IOffer _offer = new Offer(5m, Products.MP35, PackType.MegaPack, OfferType.Actual, Currency.Eur);
         private readonly List<string> _events = new List<string>();
-        private readonly ExitOfferSaleStateMachine _machine = new ExitOfferSaleStateMachine(new ImmediateExecutor());
+        private readonly ExitOfferSaleStateMachine _machine = new ExitOfferSaleStateMachine(new TestHost());
 
         public ExitOfferInAppSaleStateMachineTests()
         {

@@ -12,7 +12,7 @@ namespace Monetization.Tests.Packs
     {
         private readonly List<string> _events = new List<string>();
         private readonly IOffer _offer = new Offer(4.95m, Products.FvcPackGoldExit, PackType.GoldPack, OfferType.Exit, Currency.Usd);
-        private readonly ExitOfferSaleStateMachine _machine = new ExitOfferSaleStateMachine(new ImmediateExecutor());
+        private readonly ExitOfferSaleStateMachine _machine = new ExitOfferSaleStateMachine(new TestHost());
 
         public ExitOfferSaleStateMachineTests()
         {

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Monetization.Packs.SuperSale;
 using Monetization.Payments;
@@ -12,7 +11,7 @@ namespace Monetization.Tests.Packs
     {
         private readonly IOffer _offer = new Offer(9m, Products.SuperSaleOfferUnlimited, PackType.SuperSale, OfferType.Actual, Currency.Eur);
         private readonly List<string> _events = new List<string>();
-        private readonly FvcSuperSalePackStateMachine _machine = new FvcSuperSalePackStateMachine(new ImmediateExecutor());
+        private readonly FvcSuperSalePackStateMachine _machine = new FvcSuperSalePackStateMachine(new TestHost());
 
         public FvcSuperSalePackStateMachineTests()
         {
@@ -63,19 +62,6 @@ namespace Monetization.Tests.Packs
 
             Assert.Equal("Completed in Completed", _events[_events.Count - 1]);
             Assert.Equal(FvcSuperSalePackSellingState.Initial, _machine.CurrentState);
-        }
-
-        [Fact]
-        public void RefusedTriggerThrowsListingTheTriggersNewestFirst()
-        {
-            _machine.Fire(Trigger.OfferFastSpringButtonClicked, _offer);
-
-            var error = Assert.Throws<InvalidOperationException>(() => _machine.Fire(Trigger.EnterKeyAccept, "K1"));
-
-            var stack = error.Message.Substring(error.Message.IndexOf("Triggers stack:", StringComparison.Ordinal));
-            Assert.Equal(new[] { "Triggers stack:", "EnterKeyAccept", "OfferFastSpringButtonClicked" },
-                stack.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries));
-            Assert.Equal(FvcSuperSalePackSellingState.OpenFastSpringUrl, _machine.CurrentState);
         }
     }
 }

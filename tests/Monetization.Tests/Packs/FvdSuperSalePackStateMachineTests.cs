@@ -11,7 +11,7 @@ namespace Monetization.Tests.Packs
     {
         private readonly IOffer _offer = new Offer(9m, Products.SuperSaleOfferUnlimited, PackType.SuperSale, OfferType.Actual, Currency.Eur);
         private readonly List<string> _events = new List<string>();
-        private readonly FvdSuperSalePackStateMachine _machine = new FvdSuperSalePackStateMachine(new ImmediateExecutor());
+        private readonly FvdSuperSalePackStateMachine _machine = new FvdSuperSalePackStateMachine(new TestHost());
 
         public FvdSuperSalePackStateMachineTests()
         {

@@ -12,7 +12,7 @@ namespace Monetization.Tests.Packs
     {
         private readonly List<string> _events = new List<string>();
         private readonly IOffer _offer = new Offer(19.95m, Products.FvcPackGold, PackType.GoldPack, OfferType.OneYear, Currency.Usd);
-        private readonly GoldPackStateMachine _machine = new GoldPackStateMachine(new ImmediateExecutor());
+        private readonly GoldPackStateMachine _machine = new GoldPackStateMachine(new TestHost());
 
         public GoldPackStateMachineTests()
         {

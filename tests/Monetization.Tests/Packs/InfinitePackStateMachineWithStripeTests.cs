@@ -14,7 +14,7 @@ namespace Monetization.Tests.Packs
         private readonly List<string> _events = new List<string>();
         private readonly IOffer _offer = new Offer(29.95m, Products.FacInfinitePack, PackType.Unlimited, OfferType.Unlimited, Currency.Usd);
         private readonly IPaymentInfo _payment;
-        private readonly InfinitePackStateMachineWithStripe _machine = new InfinitePackStateMachineWithStripe(new ImmediateExecutor());
+        private readonly InfinitePackStateMachineWithStripe _machine = new InfinitePackStateMachineWithStripe(new TestHost());
 
         public InfinitePackStateMachineWithStripeTests()
         {

@@ -12,7 +12,7 @@ namespace Monetization.Tests.Packs
     {
         private readonly List<string> _events = new List<string>();
         private readonly IOffer _offer = new Offer(39.95m, Products.MegaPackEverywhere, PackType.MegaPack, OfferType.Unlimited, Currency.Usd);
-        private readonly MegaPackEverywhereStateMachine _machine = new MegaPackEverywhereStateMachine(new ImmediateExecutor());
+        private readonly MegaPackEverywhereStateMachine _machine = new MegaPackEverywhereStateMachine(new TestHost());
 
         public MegaPackEverywhereStateMachineTests()
         {

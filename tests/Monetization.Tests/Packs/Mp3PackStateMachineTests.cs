@@ -11,7 +11,7 @@ namespace Monetization.Tests.Packs
     {
         private readonly List<string> _events = new List<string>();
         private readonly IOffer _offer = new Offer(9.95m, Products.Mp3Pack1Year, PackType.Mp3Pack, OfferType.OneYear, Currency.Usd);
-        private readonly Mp3PackStateMachine _machine = new Mp3PackStateMachine(new ImmediateExecutor());
+        private readonly Mp3PackStateMachine _machine = new Mp3PackStateMachine(new TestHost());
 
         public Mp3PackStateMachineTests()
         {

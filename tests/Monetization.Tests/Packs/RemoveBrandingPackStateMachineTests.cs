@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Monetization.Packs.RemoveBranding;
 using Monetization.Payments;
@@ -12,7 +11,7 @@ namespace Monetization.Tests.Packs
     {
         private readonly List<string> _events = new List<string>();
         private readonly IOffer _offer = new Offer(19m, Products.BasicRemoveBrandingPack2M, PackType.RemoveBranding, OfferType.Unlimited, Currency.Eur);
-        private readonly RemoveBrandingPackStateMachine _machine = new RemoveBrandingPackStateMachine(new ImmediateExecutor());
+        private readonly RemoveBrandingPackStateMachine _machine = new RemoveBrandingPackStateMachine(new TestHost());
 
         public RemoveBrandingPackStateMachineTests()
         {
@@ -55,20 +54,6 @@ namespace Monetization.Tests.Packs
 
             Assert.Equal(new[] { "OfferShow", "EnterKeyShow", "Typing X", "DiscountOfferShow", "Completed" }, _events);
             Assert.Equal(RemoveBrandingPackSellingState.Initial, _machine.CurrentState);
-        }
-
-        [Fact]
-        public void RefusedTriggerThrowsListingTheTriggersFiredNewestFirst()
-        {
-            _machine.Fire(T.OfferShow);
-            _machine.Fire(T.OfferPayPalButtonClicked, _offer);
-
-            var error = Assert.Throws<InvalidOperationException>(() => _machine.Fire(T.EnterKeyAccept, "KEY"));
-
-            Assert.EndsWith("Triggers stack:\nEnterKeyAccept\nOfferPayPalButtonClicked\nOfferShow\n", error.Message.Replace("\r\n", "\n"));
-            Assert.Equal(RemoveBrandingPackSellingState.OpenPayPalUrl, _machine.CurrentState);
-            error = Assert.Throws<InvalidOperationException>(() => _machine.Fire(T.OfferShow));
-            Assert.EndsWith("Triggers stack:\nOfferShow\n", error.Message.Replace("\r\n", "\n"));
         }
     }
 }

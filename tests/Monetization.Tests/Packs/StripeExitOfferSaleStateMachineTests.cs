@@ -14,7 +14,7 @@ namespace Monetization.Tests.Packs
         private readonly List<string> _events = new List<string>();
         private readonly IOffer _offer = new Offer(4.95m, Products.FvcPackGoldExit, PackType.GoldPack, OfferType.Exit, Currency.Usd);
         private readonly IPaymentInfo _payment;
-        private readonly StripeExitOfferSaleStateMachine _machine = new StripeExitOfferSaleStateMachine(new ImmediateExecutor());
+        private readonly StripeExitOfferSaleStateMachine _machine = new StripeExitOfferSaleStateMachine(new TestHost());
 
         public StripeExitOfferSaleStateMachineTests()
         {

@@ -12,7 +12,7 @@ namespace Monetization.Tests.Packs
     {
         private readonly List<string> _events = new List<string>();
         private readonly IOffer _offer = new Offer(4.95m, Products.SubtitlesPackShortPeriod, PackType.SubtitlesPack, OfferType.OneYear, Currency.Gbp);
-        private readonly SubtitlesPackStateMachine _machine = new SubtitlesPackStateMachine(new ImmediateExecutor());
+        private readonly SubtitlesPackStateMachine _machine = new SubtitlesPackStateMachine(new TestHost());
 
         public SubtitlesPackStateMachineTests()
         {

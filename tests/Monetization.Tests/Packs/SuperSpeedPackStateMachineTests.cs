@@ -12,7 +12,7 @@ namespace Monetization.Tests.Packs
     {
         private readonly List<string> _events = new List<string>();
         private readonly IOffer _offer = new Offer(9.95m, Products.FvcPackSuperSpeed, PackType.SuperSpeedPack, OfferType.Unlimited, Currency.Usd);
-        private readonly SuperSpeedPackStateMachine _machine = new SuperSpeedPackStateMachine(new ImmediateExecutor());
+        private readonly SuperSpeedPackStateMachine _machine = new SuperSpeedPackStateMachine(new TestHost());
 
         public SuperSpeedPackStateMachineTests()
         {

@@ -12,7 +12,7 @@ namespace Monetization.Tests.Packs
     {
         private readonly List<string> _events = new List<string>();
         private readonly IOffer _offer = new Offer(14.95m, Products.WebPack1Year, PackType.WebPack, OfferType.OneYear, Currency.Usd);
-        private readonly WebPackStateMachine _machine = new WebPackStateMachine(new ImmediateExecutor());
+        private readonly WebPackStateMachine _machine = new WebPackStateMachine(new TestHost());
 
         public WebPackStateMachineTests()
         {

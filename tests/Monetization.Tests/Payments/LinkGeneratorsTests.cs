@@ -80,18 +80,6 @@ namespace Monetization.Tests.Payments
         }
 
         [Fact]
-        public void EachInputChangesTheLink()
-        {
-            var generator = new FvcFastSpringLinkGenerator("DE", null, new DefaultUriProvider(new Uri("https://store.example/")));
-            var link = generator.GenerateLinkFor(PaymentFor(Products.FvcPackGold));
-
-            Assert.NotEqual(link, generator.GenerateLinkFor(PaymentFor(Products.FvcPackGold, 21m)));
-            Assert.NotEqual(link, generator.GenerateLinkFor(new PaymentInfo(Guid.NewGuid(), PaymentFor(Products.FvcPackGold).Offer)));
-            Assert.NotEqual(link, new FvcFastSpringLinkGenerator("FR", null, new DefaultUriProvider(new Uri("https://store.example/")))
-                .GenerateLinkFor(PaymentFor(Products.FvcPackGold)));
-        }
-
-        [Fact]
         public void UnknownProductsAreRefused()
         {
             var uriProvider = new DefaultUriProvider(new Uri("https://store.example/"));

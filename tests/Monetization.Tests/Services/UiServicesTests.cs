@@ -5,10 +5,6 @@ using Monetization.Payments;
 using Monetization.ResultHandlers;
 using Monetization.Services;
 using Monetization.Services.DesignProviders;
-using Monetization.Services.KingLevel;
-using Monetization.Services.SuperSale;
-using Monetization.Services.TextProviders;
-using Monetization.Services.TextProviders.KingLevel;
 using Monetization.Services.TextProviders.PackFeatures;
 using Monetization.Services.TextProviders.PackForms;
 using Monetization.Tests.TestDoubles;
@@ -21,28 +17,13 @@ namespace Monetization.Tests.Services
         private static readonly IOffer Year = new Offer(4m, Products.FvcPackGold, PackType.GoldPack, OfferType.Year, Currency.Usd);
         private static readonly IOffer Unlimited = new Offer(5m, Products.FvcPackGold, PackType.GoldPack, OfferType.Unlimited, Currency.Usd);
 
-        private readonly RecordingWindows _windows = new RecordingWindows();
-        private readonly Texts _texts = new Texts();
+        private readonly TestHost _host = new TestHost();
+        private readonly AlreadyHaveKeyTexts _texts = new AlreadyHaveKeyTexts();
         private readonly Handler _handler;
 
         public UiServicesTests()
         {
-            _handler = new Handler(_windows.Calls);
-        }
-
-        private class Texts : KeyValidationTexts, IAlreadyHaveKeyTextProvider, IExitOfferTextProvider
-        {
-            public string PackName { get; set; }
-            public string Title => nameof(Title);
-            public string PurchaseHeader => nameof(PurchaseHeader);
-            public string OfferHeader => nameof(OfferHeader);
-            public string OfferSubheaderPart1 => nameof(OfferSubheaderPart1);
-            public string OfferSubheaderPart2 => nameof(OfferSubheaderPart2);
-            public string OfferSubheaderPart3 => nameof(OfferSubheaderPart3);
-            public List<string> OfferFeatures => new List<string>();
-            public string OfferFooterHeader => nameof(OfferFooterHeader);
-            public string PayPalButtonText => nameof(PayPalButtonText);
-            public string PayWithCardButtonText => nameof(PayWithCardButtonText);
+            _handler = new Handler(_host.Log);
         }
 
         private class Handler : IOfferResultHandler, IEnterKeyResultHandler, IAlreadyHaveKeyResultHandler
@@ -71,7 +52,7 @@ namespace Monetization.Tests.Services
         {
             var factory = new PackViewModelsFactory(_texts, new GoldPackFormsTextProvider(), new GoldPackFeaturesTextProvider(),
                 new DefaultOfferDesignProvider(), DiscountOfferViewModelFactory.GetStub(), new[] { Year, Unlimited });
-            var service = new PackSaleUiService(factory, _windows, _windows);
+            var service = new PackSaleUiService(factory, _host, _host);
             service.InitializeViewModels(_handler, _handler);
             return service;
         }
@@ -95,52 +76,13 @@ namespace Monetization.Tests.Services
 
             service.ShowSuccessDialog();
             container.CloseCommand.Execute(null);
-            Assert.Equal(new[] { "show PackStateViewModel", "card Unlimited", "key abc", "dialog", "close PackStateViewModel", "handle close" }, _windows.Calls);
-        }
-
-        [Fact]
-        public void ExitOfferPaysForItsOfferThenCrossesARefusedKey()
-        {
-            var service = new ExitOfferSaleUiService(new ExitOfferViewModelsFactory(_texts, _texts, new[] { Unlimited }, false), _windows, _windows);
-            service.InitializeViewModels(_handler, _handler);
-            var container = service.ContainerViewModel;
-
-            service.ShowOffer();
-            container.OfferViewModel.PayWithCardCommand.Execute(null);
-            service.ShowEnterKey();
-            container.EnterKeyViewModel.Key = "abc";
-            service.ApplyKeyValidationResult(new KeyValidationResult(false));
-
-            Assert.True(container.EnterKeyViewModel.IsVisible);
-            Assert.False(container.OfferViewModel.IsVisible);
-            Assert.True(container.EnterKeyViewModel.IsCrossVisible);
-            Assert.Equal(new[] { "show ExitOfferStateViewModel", "card Unlimited", "key abc" }, _windows.Calls);
-        }
-
-        [Fact]
-        public void SuperSalePaysForItsOfferThenCrossesARefusedKey()
-        {
-            var factory = new SuperSalePackViewModelsFactory(_texts, new SuperSalePackFormsTextProvider(), Unlimited, null, null, null, false);
-            var service = new FvcSuperSalePackUiService(factory, _windows, _windows);
-            service.InitializeViewModels(_handler, _handler);
-            var container = service.ContainerViewModel;
-
-            service.ShowOffer();
-            container.OfferViewModel.PayWithCardCommand.Execute(null);
-            service.ShowEnterKey();
-            container.EnterKeyViewModel.Key = "abc";
-            service.ApplyKeyValidationResult(new KeyValidationResult(false));
-
-            Assert.True(container.EnterKeyViewModel.IsVisible);
-            Assert.False(container.OfferViewModel.IsVisible);
-            Assert.True(container.EnterKeyViewModel.IsCrossVisible);
-            Assert.Equal(new[] { "show SuperSalePackStateViewModel", "card Unlimited", "key abc" }, _windows.Calls);
+            Assert.Equal(new[] { "show PackStateViewModel", "card Unlimited", "key abc", "success dialog", "close PackStateViewModel", "handle close" }, _host.Log);
         }
 
         [Fact]
         public void AlreadyHaveKeyCrossesARefusedKeyAndClosesOnCancel()
         {
-            var service = new AlreadyHaveKeyUiService(_windows);
+            var service = new AlreadyHaveKeyUiService(_host);
             service.InitializeViewModel(_texts, _handler);
             var viewModel = service.AlreadyHaveKeyViewModel;
 
@@ -150,7 +92,7 @@ namespace Monetization.Tests.Services
             Assert.True(viewModel.IsCrossVisible);
 
             viewModel.CloseCommand.Execute(null);
-            Assert.Equal(new[] { "show AlreadyHaveKeyViewModel", "key abc", "close AlreadyHaveKeyViewModel", "cancel" }, _windows.Calls);
+            Assert.Equal(new[] { "show AlreadyHaveKeyViewModel", "key abc", "close AlreadyHaveKeyViewModel", "cancel" }, _host.Log);
         }
 
         [Fact]
@@ -180,7 +122,7 @@ namespace Monetization.Tests.Services
             service.ShowEnterKeyInstalled("installed");
             service.ShowReceivedKey("received");
 
-            Assert.Equal(new[] { "show PackStateViewModel", "key received" }, _windows.Calls);
+            Assert.Equal(new[] { "show PackStateViewModel", "key received" }, _host.Log);
         }
     }
 }

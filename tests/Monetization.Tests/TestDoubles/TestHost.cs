@@ -8,6 +8,7 @@ using Common.Features;
 using Common.Services;
 using Common.Tools;
 using Common.Tools.License;
+using Common.Tools.Web;
 using Monetization.Packs;
 using Monetization.Payments;
 using Monetization.Services;
@@ -18,14 +19,14 @@ using Monetization.Services.TextProviders;
 namespace Monetization.Tests.TestDoubles
 {
     /// <summary>
-    /// Plays the host for the wizards: runs actions at once, writes every call it gets into Log,
-    /// refuses every key unless a test sets AcceptKeys (or ReactivateKeys for reactivation), and shows
-    /// the discount offer unless a test clears ShowDiscount.
+    /// Plays the host for the wizards, machines, UI services and payment systems: runs actions at
+    /// once, writes every call it gets into Log, refuses every key unless a test sets AcceptKeys (or
+    /// ReactivateKeys for reactivation), and shows the discount offer unless a test clears ShowDiscount.
     /// </summary>
     internal class TestHost : IExecutor, INavigator, INotifyDialogShower, IAnalytics, ILicenseChecker,
         IKeyActivationStatisticsSender, IReactivateKeyService, ICompatibilityChecker, IBusinessFeature,
         IExtendablePaymentParametersBuilder, IOfferAnalyticsSender, IDiscountOfferAnalyticsSender, IReferralSystemService,
-        IWebPaymentAnalyticsSender, IAlreadyHaveKeyTextProvidersFactory, IExitOfferEventsFactory
+        IWebPaymentAnalyticsSender, IAlreadyHaveKeyTextProvidersFactory, IExitOfferEventsFactory, IUrlOpener
     {
         private readonly Dictionary<string, string> _parameters = new Dictionary<string, string>();
 
@@ -61,7 +62,8 @@ namespace Monetization.Tests.TestDoubles
         public void SendShowDiscountOfferEvent(string packName, string source = null) { }
         public void SendPaySelectedDiscountEvent(IOffer offer, string paymentSystem, string source = null) { }
         public void NavigateToReferralPage() => Log.Add("referral page");
-        public void Send(Guid paymentSessionId) { }
+        public void Send(Guid paymentSessionId) => Log.Add("session " + paymentSessionId);
+        public void OpenUrl(Uri url) => Log.Add("open " + url);
         public IEvent CreateShowOfferEvent() => new ShowPackOfferEvent("Exit Offer");
         public IEvent CreatePaymentButtonClickEvent(string paymentSystem, Guid paymentSessionId) =>
             new ClickPaymentButtonEvent("Exit Offer", paymentSystem, null, paymentSessionId);

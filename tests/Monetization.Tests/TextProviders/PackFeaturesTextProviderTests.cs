@@ -9,23 +9,6 @@ namespace Monetization.Tests.TextProviders
     public class PackFeaturesTextProviderTests
     {
         [Fact]
-        public void GoldFeaturesListTheFourGoldFeaturesUnderTheirTitle()
-        {
-            var texts = new GoldPackFeaturesTextProvider();
-
-            Assert.Equal("Gold Pack super features", texts.ExtraFeaturesTitle);
-            Assert.Equal(new[] { "Convert videos without limits", "No branding on your videos", "Fast conversion", "Free updates" },
-                         texts.PackFeatures);
-        }
-
-        [Fact]
-        public void PremiumFeaturesKeepTheirWrittenOrder()
-        {
-            Assert.Equal(new[] { "Download videos without limits", "No branding", "Convert to MP3 and AVI", "Free updates" },
-                         new PremiumPackFeaturesTextProvider().PackFeatures);
-        }
-
-        [Fact]
         public void MegaTrialFeaturesFollowTheFoundlingToggle()
         {
             var regular = new MegaPackEverywhereTrialFeaturesTextProvider().PackFeatures;

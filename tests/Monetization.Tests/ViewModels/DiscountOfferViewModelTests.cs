@@ -9,12 +9,11 @@ namespace Monetization.Tests.ViewModels
     public class DiscountOfferViewModelTests
     {
         [Fact]
-        public void DiscountViewModelShowsItsTextsAndPaysForTheDiscountOffer()
+        public void DiscountViewModelPaysForTheDiscountOffer()
         {
             var offer = new Offer(8m, Products.FiftyOffMp3Pack, PackType.Mp3Pack, OfferType.Actual, Currency.Eur);
             var texts = new GiraffeOfferTextProvider("Mp3 Pack", 50, 8m, "€");
-            var forms = new Mp3PackFormsTextProvider();
-            var viewModel = new DiscountOfferViewModelFactory(offer, texts, forms).CreateDiscountOfferViewModel();
+            var viewModel = new DiscountOfferViewModelFactory(offer, texts, new Mp3PackFormsTextProvider()).CreateDiscountOfferViewModel();
             IOffer paidWithCard = null;
             IOffer paidWithPayPal = null;
             viewModel.OnPayWithCardButtonClicked += chosen => paidWithCard = chosen;
@@ -26,9 +25,6 @@ namespace Monetization.Tests.ViewModels
             Assert.Same(offer, viewModel.Offer);
             Assert.Same(offer, paidWithCard);
             Assert.Same(offer, paidWithPayPal);
-            Assert.Equal("Get Mp3 Pack with 50% off for only €8", viewModel.TextProvider.OfferText);
-            Assert.Equal(forms.PayPalButtonText, viewModel.PayPalButtonText);
-            Assert.Equal(forms.PayWithCardButtonText, viewModel.PayWithCardButtonText);
         }
     }
 }

@@ -1,13 +1,9 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Analytics.Events.FVC;
 using Monetization.Packs.ExitOffer;
 using Monetization.Payments;
-using Monetization.Services.InApp;
-using Monetization.Services.KeyAutoActivation;
 using Monetization.Services.KingLevel;
-using Monetization.Services.TextProviders.KingLevel;
 using Monetization.Tests.TestDoubles;
 using Monetization.ViewModels;
 using Monetization.Wizards.ExitOffer;
@@ -151,80 +147,6 @@ namespace Monetization.Tests.Wizards
             return Container.OfferViewModel.IsVisible ? "Offer"
                 : Container.WaitingKeyViewModel.IsVisible ? "WaitingKey"
                 : Container.EnterKeyViewModel.IsVisible ? "EnterKey" : "none";
-        }
-
-        private class ExitOfferTexts : IExitOfferTextProvider
-        {
-            public string PurchaseHeader => nameof(PurchaseHeader);
-            public string OfferHeader => nameof(OfferHeader);
-            public string OfferSubheaderPart1 => nameof(OfferSubheaderPart1);
-            public string OfferSubheaderPart2 => nameof(OfferSubheaderPart2);
-            public string OfferSubheaderPart3 => nameof(OfferSubheaderPart3);
-            public List<string> OfferFeatures => new List<string>();
-            public string OfferFooterHeader => nameof(OfferFooterHeader);
-            public string PayPalButtonText => nameof(PayPalButtonText);
-            public string PayWithCardButtonText => nameof(PayWithCardButtonText);
-        }
-
-        /// <summary>
-        /// The host's in-app checkout window: it opens unless Opens is cleared, and its payment page is
-        /// detected as paid when Pays is set.
-        /// </summary>
-        private class InAppCheckout : IPaymentSystem, IPaymentSystemWithResult, IInAppSuccessfulPaymentDetector
-        {
-            private readonly TestHost _host;
-            public bool Opens = true;
-            public bool Pays;
-
-            public InAppCheckout(TestHost host)
-            {
-                _host = host;
-            }
-
-            public bool SuccessfulPaymentDetected { get; private set; }
-            public event Action SuccessfulPaymentDetectedEvent { add { } remove { } }
-
-            public void Pay(IPaymentInfo paymentInfo)
-            {
-                _host.Log.Add("pay inapp " + paymentInfo.Offer.Product);
-                SuccessfulPaymentDetected = Pays;
-            }
-
-            public void Pay(IPaymentInfo paymentInfo, out bool result)
-            {
-                Pay(paymentInfo);
-                result = Opens;
-            }
-
-            public void HandleLinkLoaded(Uri loadedPageUri) { }
-            public void HandleInAppLoaded() { }
-        }
-
-        private class AutoActivation : IAutoActivationService
-        {
-            public readonly List<string> Calls = new List<string>();
-
-            public bool IsRunning { get; private set; }
-            public string Key { get; private set; }
-            public event Action<string> KeyReceived;
-            public event Action KeyReceiveFailed;
-
-            public void StartTryingToReceiveKey(Guid paramId) { IsRunning = true; Calls.Add("polling"); }
-            public void StopTryingToReceiveKey() => IsRunning = false;
-            public void StopTryingToReceiveKeyAfter(TimeSpan time) => Calls.Add("stop after " + time.TotalSeconds);
-
-            public void Receive(string key)
-            {
-                Key = key;
-                IsRunning = false;
-                KeyReceived?.Invoke(key);
-            }
-
-            public void Fail()
-            {
-                IsRunning = false;
-                KeyReceiveFailed?.Invoke();
-            }
         }
     }
 }

@@ -1,11 +1,7 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using Analytics.Events.FVC;
 using Monetization.Payments;
 using Monetization.Services.DesignProviders;
-using Monetization.Services.InApp;
-using Monetization.Services.KeyAutoActivation;
 using Monetization.Tests.TestDoubles;
 using Monetization.ViewModels;
 using Monetization.Wizards;
@@ -80,7 +76,10 @@ namespace Monetization.Tests.Wizards
             _host.InAppCompatible = true;
             _host.AcceptKeys = true;
             _inApp.Pays = true;
-            _autoActivation.KeyOnStart = receivedBeforeTheCheckoutCloses ? "AUTO-KEY" : null;
+            if (receivedBeforeTheCheckoutCloses)
+            {
+                _autoActivation.Receive("AUTO-KEY");
+            }
             var wizard = Start();
 
             wizard.HandlePayFromPrice(new Offer(40m, Products.MP40, PackType.MegaPack, OfferType.Actual, Currency.Eur));
@@ -151,59 +150,6 @@ namespace Monetization.Tests.Wizards
             Assert.Contains("close PackStateViewModel", _host.Log);
             Assert.Equal(!reactivate, _host.Log.Contains("success dialog"));
             Assert.Equal(reactivate ? 0 : 1, _completed);
-        }
-
-        /// <summary>
-        /// The host's in-app checkout window: its payment page is detected as paid when Pays is set.
-        /// </summary>
-        private class InAppCheckout : IPaymentSystem, IInAppSuccessfulPaymentDetector
-        {
-            private readonly TestHost _host;
-            public bool Pays;
-
-            public InAppCheckout(TestHost host)
-            {
-                _host = host;
-            }
-
-            public bool SuccessfulPaymentDetected { get; private set; }
-            public event Action SuccessfulPaymentDetectedEvent;
-
-            public void Pay(IPaymentInfo paymentInfo)
-            {
-                _host.Log.Add("pay inapp " + paymentInfo.Offer.Product);
-                SuccessfulPaymentDetected = Pays;
-                if (Pays)
-                {
-                    SuccessfulPaymentDetectedEvent?.Invoke();
-                }
-            }
-
-            public void HandleLinkLoaded(Uri loadedPageUri) { }
-            public void HandleInAppLoaded() { }
-        }
-
-        private class AutoActivation : IAutoActivationService
-        {
-            public readonly List<string> Calls = new List<string>();
-
-            public string KeyOnStart;
-
-            public bool IsRunning { get; private set; }
-            public string Key { get; private set; }
-            public event Action<string> KeyReceived;
-            public event Action KeyReceiveFailed;
-
-            public void StartTryingToReceiveKey(Guid paramId) { IsRunning = true; Key = KeyOnStart; Calls.Add("polling"); }
-            public void StopTryingToReceiveKey() => IsRunning = false;
-            public void StopTryingToReceiveKeyAfter(TimeSpan time) => Calls.Add("stop after " + time.TotalSeconds);
-
-            public void Receive(string key)
-            {
-                Key = key;
-                IsRunning = false;
-                KeyReceived?.Invoke(key);
-            }
         }
     }
 }
