@@ -49,6 +49,8 @@ namespace Monetization.Tests.Packs
 
             Assert.Equal(new[] { "BarrierShow", "OfferShow", "Stripe True", "Pay True", "Pay True", "Paid True", "EnterKeyShow", "Typing KEY", "Accept KEY", "SuccessDialog", "Completed Completed" }, _events);
             Assert.Equal(S.Initial, _machine.CurrentState);
+            var refused = Assert.Throws<InvalidOperationException>(() => _machine.Fire(T.EnterKeyAccept, "KEY"));
+            Assert.EndsWith("Triggers stack:" + Environment.NewLine + "EnterKeyAccept" + Environment.NewLine, refused.Message);
         }
     }
 }

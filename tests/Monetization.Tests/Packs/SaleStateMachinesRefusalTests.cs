@@ -3,12 +3,16 @@ using Monetization.Packs.ExitOfferWithFastSpring;
 using Monetization.Packs.ExitOfferWithStripe;
 using Monetization.Packs.Gold;
 using Monetization.Packs.InfinitePackWithStripe;
+using Monetization.Packs.Mega;
+using Monetization.Packs.Mp3Pack;
 using Monetization.Packs.RemoveBranding;
+using Monetization.Packs.Subtitles;
 using Monetization.Packs.SuperSale;
 using Monetization.Packs.SuperSpeedWithFastSpring;
 using Monetization.Packs.WebWithFastSpring;
 using Monetization.Tests.TestDoubles;
 using Xunit;
+using InAppExitOffer = Monetization.Packs.ExitOffer;
 
 namespace Monetization.Tests.Packs
 {
@@ -36,6 +40,30 @@ namespace Monetization.Tests.Packs
             Assert.EndsWith("Triggers stack:" + nl + "EnterKeyAccept" + nl, second.Message);
         }
 
+        [Theory]
+        [InlineData("Gold")]
+        [InlineData("Web")]
+        [InlineData("SuperSpeed")]
+        [InlineData("ExitOffer")]
+        [InlineData("StripeExitOffer")]
+        [InlineData("RemoveBranding")]
+        [InlineData("FvcSuperSale")]
+        [InlineData("FvdSuperSale")]
+        [InlineData("Mp3")]
+        [InlineData("Subtitles")]
+        [InlineData("Mega")]
+        [InlineData("InAppExitOffer")]
+        public void RefusalAfterAPassBackToInitialListsOnlyTheTriggersOfTheNewPass(string machine)
+        {
+            var fire = Machine(machine);
+            fire("EnterKeyInstalledShow");
+            fire("CloseClicked");
+
+            var refused = Assert.Throws<InvalidOperationException>(() => fire("EnterKeyAccept"));
+
+            Assert.EndsWith("Triggers stack:" + Environment.NewLine + "EnterKeyAccept" + Environment.NewLine, refused.Message);
+        }
+
         private static Action<string> Machine(string name)
         {
             var executor = new TestHost();
@@ -48,6 +76,11 @@ namespace Monetization.Tests.Packs
                 case "ExitOffer": return Fire<ExitOfferStateMachineTrigger>(new ExitOfferSaleStateMachine(executor).Fire);
                 case "RemoveBranding": return Fire<RemoveBrandingPackStateMachineTrigger>(new RemoveBrandingPackStateMachine(executor).Fire);
                 case "FvcSuperSale": return Fire<FvcSuperSalePackStateMachineTrigger>(new FvcSuperSalePackStateMachine(executor).Fire);
+                case "FvdSuperSale": return Fire<FvdSuperSalePackStateMachineTrigger>(new FvdSuperSalePackStateMachine(executor).Fire);
+                case "Mp3": return Fire<Mp3PackStateMachineTrigger>(new Mp3PackStateMachine(executor).Fire);
+                case "Subtitles": return Fire<SubtitlesPackStateMachineTrigger>(new SubtitlesPackStateMachine(executor).Fire);
+                case "Mega": return Fire<MegaPackEverywhereStateMachineTrigger>(new MegaPackEverywhereStateMachine(executor).Fire);
+                case "InAppExitOffer": return Fire<InAppExitOffer.ExitOfferStateMachineTrigger>(new InAppExitOffer.ExitOfferSaleStateMachine(executor).Fire);
                 default: return Fire<StripeExitOfferStateMachineTrigger>(new StripeExitOfferSaleStateMachine(executor).Fire);
             }
         }

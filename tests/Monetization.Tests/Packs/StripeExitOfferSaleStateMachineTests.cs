@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Common.Tools;
 using Monetization.Packs.ExitOfferWithStripe;
 using Monetization.Payments;
 using Monetization.Tests.TestDoubles;
@@ -68,6 +69,28 @@ namespace Monetization.Tests.Packs
 
             Assert.Equal(new[] { "OfferShow", "Stripe True", "PayPalTab True", "PayPal True", "CloseCart", "EnterKeyShow", "Declined" }, _events);
             Assert.Equal(S.Initial, _machine.CurrentState);
+        }
+
+        [Fact]
+        public void KeyEntryIsShownThroughTheExecutor()
+        {
+            var executor = new HeldExecutor();
+            var machine = new StripeExitOfferSaleStateMachine(executor);
+            machine.EnterKeyShow += (s, e) => _events.Add("EnterKeyShow");
+
+            machine.Fire(T.OfferShow);
+            machine.Fire(T.OfferAlreadyHaveKeyClicked);
+            Assert.Empty(_events);
+            executor.Held.ForEach(action => action());
+
+            Assert.Equal(new[] { "EnterKeyShow" }, _events);
+        }
+
+        private class HeldExecutor : IExecutor
+        {
+            public readonly List<Action> Held = new List<Action>();
+
+            public void Execute(Action action) => Held.Add(action);
         }
     }
 }

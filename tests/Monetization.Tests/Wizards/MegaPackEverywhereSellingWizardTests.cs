@@ -97,6 +97,23 @@ namespace Monetization.Tests.Wizards
         }
 
         [Fact]
+        public void InAppCheckoutThatDoesNotOpenReturnsToTheOfferAndAPaymentAfterwardsStartsPollingOnce()
+        {
+            _host.InAppCompatible = true;
+            _inApp.Opens = false;
+            var wizard = Start();
+            var offer = new Offer(40m, Products.MP40, PackType.MegaPack, OfferType.Actual, Currency.Eur);
+
+            wizard.HandlePayFromPrice(offer);
+            Assert.True(Container.OfferViewModel.IsVisible);
+            _inApp.Opens = true;
+            _inApp.Pays = true;
+            wizard.HandlePayFromPrice(offer);
+
+            Assert.Equal("polling stop after 20", string.Join(" ", _autoActivation.Calls));
+        }
+
+        [Fact]
         public void InAppPaymentNotDetectedGoesToKeyEntryWithoutPolling()
         {
             _host.InAppCompatible = true;

@@ -17,8 +17,8 @@ namespace Monetization.Packs.ExitOffer
         private readonly IExecutor _wrapper;
         private readonly StateMachine<ExitOfferSellingState, ExitOfferStateMachineTrigger> _stateMachine;
         /// <summary>
-        /// This is filled by every Fire call and emptied only when a failed Fire writes it into its
-        /// error message.
+        /// This is filled by every Fire call and emptied when the machine is back in Initial or a
+        /// failed Fire writes it into its error message.
         /// </summary>
         private readonly ConcurrentStack<ExitOfferStateMachineTrigger> _triggersStack = new ConcurrentStack<ExitOfferStateMachineTrigger>();
 
@@ -61,6 +61,7 @@ namespace Monetization.Packs.ExitOffer
             _stateMachine.Configure(ExitOfferSellingState.Initial)
                 .Permit(ExitOfferStateMachineTrigger.OfferShow, ExitOfferSellingState.Offer)
                 .Permit(ExitOfferStateMachineTrigger.EnterKeyInstalledShow, ExitOfferSellingState.EnterKeyInstalled)
+                .OnEntry(_triggersStack.Clear)
                 .OnEntry(OnClose);
 
             _stateMachine.Configure(ExitOfferSellingState.Offer)

@@ -22,8 +22,8 @@ namespace Monetization.Packs.ExitOfferWithStripe
         private IExecutor _wrapper;
         private StateMachine<State, Trigger> _stateMachine;
         /// <summary>
-        /// Fire pushes every trigger here. Entries are removed only when a failed Fire drains them
-        /// into its error message.
+        /// Fire pushes every trigger here. Entries are removed when the machine is back in Initial
+        /// or a failed Fire drains them into its error message.
         /// </summary>
         private readonly ConcurrentStack<Trigger> _triggersStack = new ConcurrentStack<Trigger>();
 
@@ -69,6 +69,7 @@ namespace Monetization.Packs.ExitOfferWithStripe
             _stateMachine.Configure(State.Initial)
                 .Permit(Trigger.OfferShow, State.Offer)
                 .Permit(Trigger.EnterKeyInstalledShow, State.EnterKeyInstalled)
+                .OnEntry(_triggersStack.Clear)
                 .OnEntry(OnClose);
 
             _stateMachine.Configure(State.Offer)
@@ -209,7 +210,7 @@ namespace Monetization.Packs.ExitOfferWithStripe
 
         private void OnEnterKeyShow()
         {
-            EnterKeyShow?.Invoke(this, EventArgs.Empty);
+            _wrapper.Execute(() => EnterKeyShow?.Invoke(this, EventArgs.Empty));
         }
 
         private void OnEnterKeyTyping(object param)

@@ -29,8 +29,8 @@ namespace Monetization.Packs.Gold
 		public event Action Completed;
 
 		/// <summary>
-		/// Every trigger passed to Fire is kept here until a refused transition drains it into the
-		/// error message.
+		/// Every trigger passed to Fire is kept here until the machine is back in Initial or a
+		/// refused transition drains it into the error message.
 		/// </summary>
 		private readonly ConcurrentStack<GoldPackStateMachineTrigger> _triggersStack = new ConcurrentStack<GoldPackStateMachineTrigger>();
 		
@@ -43,7 +43,8 @@ namespace Monetization.Packs.Gold
 
 			_stateMachine.Configure(GoldPackSellingState.Initial)
 				.Permit(GoldPackStateMachineTrigger.OfferShow, GoldPackSellingState.Offer)
-				.Permit(GoldPackStateMachineTrigger.EnterKeyInstalledShow, GoldPackSellingState.EnterKeyInstalled);
+				.Permit(GoldPackStateMachineTrigger.EnterKeyInstalledShow, GoldPackSellingState.EnterKeyInstalled)
+				.OnEntry(_triggersStack.Clear);
 
 			// Closing the full offer does not end the flow; it goes to DiscountOffer.
 			_stateMachine.Configure(GoldPackSellingState.Offer)

@@ -34,8 +34,8 @@ namespace Monetization.Packs.InfinitePackWithStripe
 		public event Action Completed;
 
 		/// <summary>
-		/// Every trigger passed to Fire is pushed here and kept. The history is only read, and
-		/// emptied, when Stateless refuses a transition.
+		/// Every trigger passed to Fire is pushed here and kept until the machine is back in
+		/// Initial. The history is only read, and emptied, when Stateless refuses a transition.
 		/// </summary>
 		private readonly ConcurrentStack<InfinitePackStateMachineTriggerWithStripe> _triggersStack = new ConcurrentStack<InfinitePackStateMachineTriggerWithStripe>();
 		
@@ -55,7 +55,8 @@ namespace Monetization.Packs.InfinitePackWithStripe
 			_stateMachine.Configure(InfinitePackSellingStateWithStripe.Initial)
 				.Permit(InfinitePackStateMachineTriggerWithStripe.BarrierShow, InfinitePackSellingStateWithStripe.Barrier)
 				.Permit(InfinitePackStateMachineTriggerWithStripe.OfferShow, InfinitePackSellingStateWithStripe.Offer)
-				.Permit(InfinitePackStateMachineTriggerWithStripe.EnterKeyInstalledShow, InfinitePackSellingStateWithStripe.EnterKeyInstalled);
+				.Permit(InfinitePackStateMachineTriggerWithStripe.EnterKeyInstalledShow, InfinitePackSellingStateWithStripe.EnterKeyInstalled)
+				.OnEntry(_triggersStack.Clear);
 
 			_stateMachine.Configure(InfinitePackSellingStateWithStripe.Barrier)
 				.Permit(InfinitePackStateMachineTriggerWithStripe.CloseClicked, InfinitePackSellingStateWithStripe.Completed)

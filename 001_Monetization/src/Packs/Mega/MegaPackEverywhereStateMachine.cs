@@ -40,8 +40,8 @@ namespace Monetization.Packs.Mega
 		public event Action Completed;
 
 		/// <summary>
-		/// Every trigger passed to Fire is kept here until a refused transition drains it into the
-		/// error message.
+		/// Every trigger passed to Fire is kept here until the machine is back in Initial or a
+		/// refused transition drains it into the error message.
 		/// </summary>
 		private readonly ConcurrentStack<Trigger> _triggersStack = new ConcurrentStack<Trigger>();
 
@@ -54,7 +54,8 @@ namespace Monetization.Packs.Mega
 
 			_stateMachine.Configure(State.Initial)
 				.Permit(Trigger.OfferShow, State.Offer)
-				.Permit(Trigger.EnterKeyInstalledShow, State.EnterKeyInstalled);
+				.Permit(Trigger.EnterKeyInstalledShow, State.EnterKeyInstalled)
+				.OnEntry(_triggersStack.Clear);
 
 			_stateMachine.Configure(State.Offer)
 				.Permit(Trigger.OfferPayPalButtonClicked, State.OpenPayPalUrl)

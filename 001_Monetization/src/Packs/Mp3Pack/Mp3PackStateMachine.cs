@@ -30,8 +30,8 @@ namespace Monetization.Packs.Mp3Pack
 		public event Action Completed;
 
 		/// <summary>
-		/// Every trigger passed to Fire is kept here until a refused transition drains it into the
-		/// error message.
+		/// Every trigger passed to Fire is kept here until the machine is back in Initial or a
+		/// refused transition drains it into the error message.
 		/// </summary>
 		private readonly ConcurrentStack<Mp3PackStateMachineTrigger> _triggersStack = new ConcurrentStack<Mp3PackStateMachineTrigger>();
 
@@ -47,7 +47,8 @@ namespace Monetization.Packs.Mp3Pack
 
 			_stateMachine.Configure(Mp3PackSellingState.Initial)
 				.Permit(Mp3PackStateMachineTrigger.OfferShow, Mp3PackSellingState.Offer)
-				.Permit(Mp3PackStateMachineTrigger.EnterKeyInstalledShow, Mp3PackSellingState.EnterKeyInstalled);
+				.Permit(Mp3PackStateMachineTrigger.EnterKeyInstalledShow, Mp3PackSellingState.EnterKeyInstalled)
+				.OnEntry(_triggersStack.Clear);
 
 			_stateMachine.Configure(Mp3PackSellingState.Offer)
 				.Permit(Mp3PackStateMachineTrigger.OfferPayPalButtonClicked, Mp3PackSellingState.OpenPayPalUrl)

@@ -28,8 +28,8 @@ namespace Monetization.Packs.RemoveBranding
 		public event Action Completed;
 
 		/// <summary>
-		/// Every trigger passed to Fire is kept here until a refused transition drains it into the
-		/// error message.
+		/// Every trigger passed to Fire is kept here until the machine is back in Initial or a
+		/// refused transition drains it into the error message.
 		/// </summary>
 		private readonly ConcurrentStack<RemoveBrandingPackStateMachineTrigger> _triggersStack = new ConcurrentStack<RemoveBrandingPackStateMachineTrigger>();
 
@@ -42,7 +42,8 @@ namespace Monetization.Packs.RemoveBranding
 
 			_stateMachine.Configure(RemoveBrandingPackSellingState.Initial)
 				.Permit(RemoveBrandingPackStateMachineTrigger.OfferShow, RemoveBrandingPackSellingState.Offer)
-				.Permit(RemoveBrandingPackStateMachineTrigger.EnterKeyInstalledShow, RemoveBrandingPackSellingState.EnterKeyInstalled);
+				.Permit(RemoveBrandingPackStateMachineTrigger.EnterKeyInstalledShow, RemoveBrandingPackSellingState.EnterKeyInstalled)
+				.OnEntry(_triggersStack.Clear);
 
 			_stateMachine.Configure(RemoveBrandingPackSellingState.Offer)
 				.Permit(RemoveBrandingPackStateMachineTrigger.OfferPayPalButtonClicked, RemoveBrandingPackSellingState.OpenPayPalUrl)

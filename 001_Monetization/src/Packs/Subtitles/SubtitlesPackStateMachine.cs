@@ -28,8 +28,8 @@ namespace Monetization.Packs.Subtitles
 		public event Action Completed;
 
 		/// <summary>
-		/// Every trigger passed to Fire is kept here until a refused transition drains it into the
-		/// error message.
+		/// Every trigger passed to Fire is kept here until the machine is back in Initial or a
+		/// refused transition drains it into the error message.
 		/// </summary>
 		private readonly ConcurrentStack<SubtitlesPackStateMachineTrigger> _triggersStack = new ConcurrentStack<SubtitlesPackStateMachineTrigger>();
 
@@ -46,7 +46,8 @@ namespace Monetization.Packs.Subtitles
 
 			_stateMachine.Configure(SubtitlesPackSellingState.Initial)
 				.Permit(SubtitlesPackStateMachineTrigger.OfferShow, SubtitlesPackSellingState.Offer)
-				.Permit(SubtitlesPackStateMachineTrigger.EnterKeyInstalledShow, SubtitlesPackSellingState.EnterKeyInstalled);
+				.Permit(SubtitlesPackStateMachineTrigger.EnterKeyInstalledShow, SubtitlesPackSellingState.EnterKeyInstalled)
+				.OnEntry(_triggersStack.Clear);
 
 			_stateMachine.Configure(SubtitlesPackSellingState.Offer)
 				.Permit(SubtitlesPackStateMachineTrigger.OfferPayPalButtonClicked, SubtitlesPackSellingState.OpenPayPalUrl)

@@ -30,8 +30,8 @@ namespace Monetization.Packs.SuperSale
 		public event Action Completed;
 
 		/// <summary>
-		/// Every trigger passed to Fire is kept here until a refused transition drains it into the
-		/// error message.
+		/// Every trigger passed to Fire is kept here until the machine is back in Initial or a
+		/// refused transition drains it into the error message.
 		/// </summary>
 		private readonly ConcurrentStack<FvcSuperSalePackStateMachineTrigger> _triggersStack = new ConcurrentStack<FvcSuperSalePackStateMachineTrigger>();
 
@@ -45,7 +45,8 @@ namespace Monetization.Packs.SuperSale
 			_stateMachine.Configure(FvcSuperSalePackSellingState.Initial)
 				.Permit(FvcSuperSalePackStateMachineTrigger.OfferFastSpringButtonClicked, FvcSuperSalePackSellingState.OpenFastSpringUrl)
 				.Permit(FvcSuperSalePackStateMachineTrigger.OfferAlreadyHaveKeyClicked, FvcSuperSalePackSellingState.EnterKey)
-				.Permit(FvcSuperSalePackStateMachineTrigger.EnterKeyInstalledShow, FvcSuperSalePackSellingState.EnterKeyInstalled);
+				.Permit(FvcSuperSalePackStateMachineTrigger.EnterKeyInstalledShow, FvcSuperSalePackSellingState.EnterKeyInstalled)
+				.OnEntry(_triggersStack.Clear);
 
 			// The get-key link reopens checkout for the offer of the first one.
 			_stateMachine.Configure(FvcSuperSalePackSellingState.OpenFastSpringUrl)

@@ -27,8 +27,8 @@ namespace Monetization.Packs.SuperSale
 		public event Action Completed;
 
 		/// <summary>
-		/// Every trigger passed to Fire is kept here until a refused transition drains it into the
-		/// error message.
+		/// Every trigger passed to Fire is kept here until the machine is back in Initial or a
+		/// refused transition drains it into the error message.
 		/// </summary>
 		private readonly ConcurrentStack<FvdSuperSalePackStateMachineTrigger> _triggersStack = new ConcurrentStack<FvdSuperSalePackStateMachineTrigger>();
 
@@ -41,7 +41,8 @@ namespace Monetization.Packs.SuperSale
 
 			_stateMachine.Configure(FvdSuperSalePackSellingState.Initial)
 				.Permit(FvdSuperSalePackStateMachineTrigger.OfferShow, FvdSuperSalePackSellingState.Offer)
-				.Permit(FvdSuperSalePackStateMachineTrigger.EnterKeyInstalledShow, FvdSuperSalePackSellingState.EnterKeyInstalled);
+				.Permit(FvdSuperSalePackStateMachineTrigger.EnterKeyInstalledShow, FvdSuperSalePackSellingState.EnterKeyInstalled)
+				.OnEntry(_triggersStack.Clear);
 
 			_stateMachine.Configure(FvdSuperSalePackSellingState.Offer)
 				.Permit(FvdSuperSalePackStateMachineTrigger.OfferPayPalButtonClicked, FvdSuperSalePackSellingState.OpenPayPalUrl)

@@ -14,8 +14,8 @@ namespace Monetization.Packs.SuperSpeedWithFastSpring
     public class SuperSpeedPackStateMachine : ISuperSpeedPackStateMachine, IDotGraphExportable
     {
         /// <summary>
-        /// Fire pushes each trigger here and pops nothing on success. The stack keeps all triggers
-        /// since the last failed Fire, and reporting a failure empties it.
+        /// Fire pushes each trigger here and pops nothing on success. The stack keeps the triggers
+        /// since the last return to Initial or failed Fire, and reporting a failure empties it.
         /// </summary>
         private readonly ConcurrentStack<SuperSpeedPackStateMachineTrigger> _triggersStack = new ConcurrentStack<SuperSpeedPackStateMachineTrigger>();
         private readonly IExecutor _wrapper;
@@ -51,7 +51,8 @@ namespace Monetization.Packs.SuperSpeedWithFastSpring
             // trigger throws.
             _stateMachine.Configure(SuperSpeedPackSellingState.Initial)
                 .Permit(SuperSpeedPackStateMachineTrigger.OfferShow, SuperSpeedPackSellingState.Offer)
-                .Permit(SuperSpeedPackStateMachineTrigger.EnterKeyInstalledShow, SuperSpeedPackSellingState.EnterKeyInstalled);
+                .Permit(SuperSpeedPackStateMachineTrigger.EnterKeyInstalledShow, SuperSpeedPackSellingState.EnterKeyInstalled)
+                .OnEntry(_triggersStack.Clear);
 
             // Close on the first offer leads to the discount offer, not to Completed.
             _stateMachine.Configure(SuperSpeedPackSellingState.Offer)

@@ -15,8 +15,8 @@ namespace Monetization.Packs.WebWithFastSpring
     {
         /// <summary>
         /// Every trigger passed to Fire is pushed here, and nothing is popped when Fire succeeds.
-        /// It therefore holds the whole trigger history since the last failed Fire. A failure lists
-        /// that history newest first and empties the stack.
+        /// It therefore holds the trigger history since the last return to Initial or failed Fire,
+        /// which both empty it. A failure lists that history newest first.
         /// </summary>
         private readonly ConcurrentStack<WebPackStateMachineTrigger> _triggersStack = new ConcurrentStack<WebPackStateMachineTrigger>();
 
@@ -50,7 +50,8 @@ namespace Monetization.Packs.WebWithFastSpring
 
             _stateMachine.Configure(WebPackSellingState.Initial)
                 .Permit(WebPackStateMachineTrigger.OfferShow, WebPackSellingState.Offer)
-                .Permit(WebPackStateMachineTrigger.EnterKeyInstalledShow, WebPackSellingState.EnterKeyInstalled);
+                .Permit(WebPackStateMachineTrigger.EnterKeyInstalledShow, WebPackSellingState.EnterKeyInstalled)
+                .OnEntry(_triggersStack.Clear);
 
             // Closing the first offer never ends the run. It falls back to the discount offer.
             _stateMachine.Configure(WebPackSellingState.Offer)

@@ -219,6 +219,7 @@ namespace Monetization.Wizards.Mega
 			}
 			else
 			{
+				_inAppSuccessfulPaymentDetector.SuccessfulPaymentDetectedEvent -= OnInAppSuccessfulPaymentDetectorOnSuccessfulPaymentDetectedEvent;
 				_stateMachine.Fire(MegaPackEverywhereStateMachineTrigger.OfferShow);
 			}
 
