@@ -4,7 +4,7 @@ using Stateless.Graph;
 namespace Monetization.Packs
 {
     /// <summary>
-    /// The DOT export that Stateless now keeps in UmlDotGraph, under the name the machines call.
+    /// The machine's states and transitions as a DOT graph, drawn by Stateless's UmlDotGraph.
     /// </summary>
     internal static class StateMachineExtensions
     {

@@ -166,8 +166,7 @@ namespace Monetization.Packs.ExitOffer
             try
             {
                 _triggersStack.Push(trigger);
-                var triggerWithParameters = WrapTriggerWithParameters(trigger);
-                _stateMachine.Fire(triggerWithParameters, (object) parameters);
+                _stateMachine.Fire(WrapTriggerWithParameters(trigger), (object) parameters);
             }
             catch (InvalidOperationException e)
             {
@@ -202,14 +201,14 @@ namespace Monetization.Packs.ExitOffer
 
         private void OnUrlFastspringOpening(object param)
         {
-            var p = (IOffer)((object[])param)[0];
-            _wrapper.Execute(() => UrlFastspringOpening?.Invoke(this, new OfferAcceptedEventArgs(p)));
+            var offer = (IOffer)((object[])param)[0];
+            _wrapper.Execute(() => UrlFastspringOpening?.Invoke(this, new OfferAcceptedEventArgs(offer)));
         }
 
         private void OnUrlPayPalOpening(object param)
         {
-            var p = (IOffer)((object[])param)[0];
-            _wrapper.Execute(() => UrlPayPalOpening?.Invoke(this, new OfferAcceptedEventArgs(p)));
+            var offer = (IOffer)((object[])param)[0];
+            _wrapper.Execute(() => UrlPayPalOpening?.Invoke(this, new OfferAcceptedEventArgs(offer)));
         }
 
         private void OnInAppClosed()

@@ -122,8 +122,7 @@ namespace Monetization.Packs.ExitOfferWithFastSpring
             try
             {
                 _triggersStack.Push(trigger);
-                var triggerWithParameters = WrapTriggerWithParameters(trigger);
-                _stateMachine.Fire(triggerWithParameters, (object) parameters);
+                _stateMachine.Fire(WrapTriggerWithParameters(trigger), (object) parameters);
             }
             catch (InvalidOperationException e)
             {
@@ -155,14 +154,14 @@ namespace Monetization.Packs.ExitOfferWithFastSpring
 
         private void OnUrlFastspringOpening(object param)
         {
-            var p = (IOffer)((object[])param)[0];
-            _wrapper.Execute(() => UrlFastspringOpening?.Invoke(this, new OfferAcceptedEventArgs(p)));
+            var offer = (IOffer)((object[])param)[0];
+            _wrapper.Execute(() => UrlFastspringOpening?.Invoke(this, new OfferAcceptedEventArgs(offer)));
         }
 
         private void OnUrlPayPalOpening(object param)
         {
-            var p = (IOffer)((object[])param)[0];
-            _wrapper.Execute(() => UrlPayPalOpening?.Invoke(this, new OfferAcceptedEventArgs(p)));
+            var offer = (IOffer)((object[])param)[0];
+            _wrapper.Execute(() => UrlPayPalOpening?.Invoke(this, new OfferAcceptedEventArgs(offer)));
         }
 
         private void OnEnterKeyShow()

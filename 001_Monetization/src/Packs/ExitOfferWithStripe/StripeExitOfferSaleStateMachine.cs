@@ -163,8 +163,7 @@ namespace Monetization.Packs.ExitOfferWithStripe
             try
             {
                 _triggersStack.Push(trigger);
-                var triggerWithParameters = WrapTriggerWithParameters(trigger);
-                _stateMachine.Fire(triggerWithParameters, (object) parameters);
+                _stateMachine.Fire(WrapTriggerWithParameters(trigger), (object) parameters);
             }
             catch (InvalidOperationException e)
             {
@@ -198,14 +197,14 @@ namespace Monetization.Packs.ExitOfferWithStripe
 
         private void OnStripeShoppingCartOpening(object param)
         {
-            var p = (IOffer)((object[])param)[0];
-            _wrapper.Execute(() => StripeShoppingCartOpening?.Invoke(this, new OfferAcceptedEventArgs(p)));
+            var offer = (IOffer)((object[])param)[0];
+            _wrapper.Execute(() => StripeShoppingCartOpening?.Invoke(this, new OfferAcceptedEventArgs(offer)));
         }
 
         private void OnUrlPayPalOpening(object param)
         {
-            var p = (IOffer)((object[])param)[0];
-            _wrapper.Execute(() => UrlPayPalOpening?.Invoke(this, new OfferAcceptedEventArgs(p)));
+            var offer = (IOffer)((object[])param)[0];
+            _wrapper.Execute(() => UrlPayPalOpening?.Invoke(this, new OfferAcceptedEventArgs(offer)));
         }
 
         private void OnEnterKeyShow()

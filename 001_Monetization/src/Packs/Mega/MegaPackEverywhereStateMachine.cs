@@ -229,9 +229,7 @@ namespace Monetization.Packs.Mega
 			try
 			{
 				_triggersStack.Push(trigger);
-				var wrapTriggerWithParameters = WrapTriggerWithParameters(trigger);
-
-				_stateMachine.Fire(wrapTriggerWithParameters, (object) parameters);
+				_stateMachine.Fire(WrapTriggerWithParameters(trigger), (object) parameters);
 			}
 			catch (InvalidOperationException e)
 			{

@@ -161,9 +161,7 @@ namespace Monetization.Packs.RemoveBranding
 			try
 			{
 				_triggersStack.Push(trigger);
-				var wrapTriggerWithParameters = WrapTriggerWithParameters(trigger);
-
-				_stateMachine.Fire(wrapTriggerWithParameters, (object) parameters);
+				_stateMachine.Fire(WrapTriggerWithParameters(trigger), (object) parameters);
 			}
 			catch (InvalidOperationException e)
 			{

@@ -165,9 +165,7 @@ namespace Monetization.Packs.Subtitles
 			try
 			{
 				_triggersStack.Push(trigger);
-				var wrapTriggerWithParameters = WrapTriggerWithParameters(trigger);
-
-				_stateMachine.Fire(wrapTriggerWithParameters, (object) parameters);
+				_stateMachine.Fire(WrapTriggerWithParameters(trigger), (object) parameters);
 			}
 			catch (InvalidOperationException e)
 			{

@@ -174,8 +174,7 @@ namespace Monetization.Packs.SuperSpeedWithFastSpring
             try
             {
                 _triggersStack.Push(trigger);
-                var triggerWithParam = WrapTriggerWithParameters(trigger);
-                _stateMachine.Fire(triggerWithParam, (object) parameters);
+                _stateMachine.Fire(WrapTriggerWithParameters(trigger), (object) parameters);
             }
             catch (InvalidOperationException e)
             {

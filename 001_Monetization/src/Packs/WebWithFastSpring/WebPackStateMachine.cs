@@ -176,8 +176,7 @@ namespace Monetization.Packs.WebWithFastSpring
             try
             {
                 _triggersStack.Push(trigger);
-                var triggerWithParam = WrapTriggerWithParameters(trigger);
-                _stateMachine.Fire(triggerWithParam, (object) parameters);
+                _stateMachine.Fire(WrapTriggerWithParameters(trigger), (object) parameters);
             }
             catch (InvalidOperationException e)
             {
