@@ -20,12 +20,11 @@ namespace Monetization.Payments
 
         public string GenerateLinkFor(IPaymentInfo paymentInfo)
         {
-            var product = paymentInfo.Offer.Product;
             // The product id comes from the shared canonical mapping, unlike the Fvd generator,
             // which keeps its own switch.
             var directContextualCommercePayment = new DirectContextualCommercePayment(
                 _webPaymentAnalyticsSender, paymentInfo.Offer.TotalPrice,
-                _contextualCommerceUriProvider, OfferNameToCanonicalProductIdMapping.GetCanonicalProductId(product), _country,
+                _contextualCommerceUriProvider, OfferNameToCanonicalProductIdMapping.GetCanonicalProductId(paymentInfo.Offer.Product), _country,
                 GetDiscountAmountForProduct(paymentInfo.Offer.Product));
             directContextualCommercePayment.SetPaymentSessionGuid(paymentInfo.PaymentSessionId);
 

@@ -21,10 +21,9 @@ namespace Monetization.Payments
 
         public string GenerateLinkFor(IPaymentInfo paymentInfo)
         {
-            IUriProvider uriProvider = new DirectContextualCommerceUriProvider(_environmentProvider);
             var directContextualCommercePayment = new DirectContextualCommercePayment(
                 _webPaymentAnalyticsSender, paymentInfo.Offer.TotalPrice,
-                uriProvider, GetProductId(paymentInfo.Offer.Product), _country, 0);
+                new DirectContextualCommerceUriProvider(_environmentProvider), GetProductId(paymentInfo.Offer.Product), _country, 0);
             directContextualCommercePayment.SetPaymentSessionGuid(paymentInfo.PaymentSessionId);
 
             return directContextualCommercePayment.GenerateLink();

@@ -143,7 +143,7 @@ namespace Monetization.Payments
             // times can differ if the user's group changes.
             var unlimitedProduct = GetMegaPackUnlimited();
             var trialProduct = GetMegaPackTrial();
-            var priceProduct = GetMegaPackOneMonth();
+            var oneMonthProduct = GetMegaPackOneMonth();
 
             var unlimitedPricedOffer =
                 new Offer(subscriptionPricesProvider.GetUnlimitedPeriodPrice(), unlimitedProduct,
@@ -159,7 +159,7 @@ namespace Monetization.Payments
             // The long product comes from GetMegaPackOneMonth, so its product also depends on the
             // experiment group.
             var initialLongPricedSubscriptionOffer =
-                new SubscriptionOffer(subscriptionPricesProvider.GetInitialLongPeriodPrice(), priceProduct,
+                new SubscriptionOffer(subscriptionPricesProvider.GetInitialLongPeriodPrice(), oneMonthProduct,
                     PackType.MegaPack, OfferType.Final,
                     _currency,
                     crossedOutSubscriptionOfferPrice: crossedOutSubscriptionPricesProvider.GetCrossedOutLongPeriodPrice(),

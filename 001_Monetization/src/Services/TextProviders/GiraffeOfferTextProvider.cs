@@ -6,11 +6,11 @@ namespace Monetization.Services.TextProviders
     /// </summary>
     public class GiraffeOfferTextProvider : IDiscountOfferTextProvider
     {
-        public GiraffeOfferTextProvider(string caramba, int discount, decimal price, string currencySign)
+        public GiraffeOfferTextProvider(string packName, int discount, decimal price, string currencySign)
         {
-            PackName = caramba;
+            PackName = packName;
             PackOffer = string.Format("-{0}%", discount);
-            OfferText = string.Format("Get {0} with {1}% off for only {2}{3}", caramba, discount, currencySign, price);
+            OfferText = string.Format("Get {0} with {1}% off for only {2}{3}", packName, discount, currencySign, price);
             TimerText = "The offer ends in";
         }
 
