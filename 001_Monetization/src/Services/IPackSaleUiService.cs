@@ -17,7 +17,7 @@ namespace Monetization.Services
         /// Barrier, gift and cart take their view model on each call; the offer and enter-key views
         /// take none.
         /// </summary>
-        void ShowBarrier(IBarrierViewModel barierViewModel, IBarrierHandler handler);
+        void ShowBarrier(IBarrierViewModel barrierViewModel, IBarrierHandler handler);
         void ShowGift(IGiftViewModel giftViewModel, IGiftHandler handler);
 
         void ShowOffer();

@@ -57,15 +57,15 @@ namespace Monetization.Services
             _navigator.Close(viewModel);
         }
 
-        public void ShowBarrier(IBarrierViewModel barierViewModel, IBarrierHandler handler)
+        public void ShowBarrier(IBarrierViewModel barrierViewModel, IBarrierHandler handler)
         {
-            barierViewModel.AcceptOfferPressed += handler.HandleAccept;
-            barierViewModel.ClosePressed += () =>
+            barrierViewModel.AcceptOfferPressed += handler.HandleAccept;
+            barrierViewModel.ClosePressed += () =>
             {
-                CloseBarrier(barierViewModel);
+                CloseBarrier(barrierViewModel);
                 handler.HandleClose();
             };
-            _navigator.Show(barierViewModel);
+            _navigator.Show(barrierViewModel);
             handler.HandleShown();
         }
 

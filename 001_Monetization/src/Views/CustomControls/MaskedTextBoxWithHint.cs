@@ -54,13 +54,11 @@ namespace Monetization.Views.CustomControls
         {
             if (_maskedTextProvider != null)
             {
-                int i;
-                MaskedTextResultHint maskedTextResultHint;
                 // A single character is checked at the caret position. A longer string is checked
                 // against the mask from its start.
                 _newTextIsValid = e.Text.Length == 1
-                    ? _maskedTextProvider.VerifyChar(e.Text[0], CaretIndex, out maskedTextResultHint)
-                    : _maskedTextProvider.VerifyString(e.Text, out i, out maskedTextResultHint);
+                    ? _maskedTextProvider.VerifyChar(e.Text[0], CaretIndex, out _)
+                    : _maskedTextProvider.VerifyString(e.Text, out _, out _);
             }
 
             base.OnPreviewTextInput(e);
