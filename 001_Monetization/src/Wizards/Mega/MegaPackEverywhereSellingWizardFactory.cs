@@ -167,7 +167,7 @@ namespace Monetization.Wizards.Mega
 
             var productSale = GetMegaPackSale();
 
-            var discountOrderOptions = new Offer(
+            var discountOffer = new Offer(
                 discountPriceProvider.GetDiscountPrice(),
                 productSale,
                 PackType.MegaPackEverywhere,
@@ -185,7 +185,7 @@ namespace Monetization.Wizards.Mega
                 currency.ToCurrencySign());
 
             var discountOfferFactory = new DiscountOfferViewModelFactory(
-               discountOrderOptions,
+               discountOffer,
                textProvider,
                packFormsTextProvider);
 

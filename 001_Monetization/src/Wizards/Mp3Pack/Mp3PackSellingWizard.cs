@@ -20,7 +20,7 @@ namespace Monetization.Wizards.Mp3Pack
     /// </summary>
     public class Mp3PackSellingWizard : IMp3PackSellingWizard, IOfferResultHandler, ICloseHandler, IEnterKeyResultHandler, IPackSellingWizardSpy
     {
-        private readonly IPack _goldPack;
+        private readonly IPack _mp3Pack;
         private readonly ILicenseChecker _licenseChecker;
 
         private readonly IMp3PackStateMachine _stateMachine;
@@ -46,9 +46,9 @@ namespace Monetization.Wizards.Mp3Pack
         private readonly Guid _wizardSessionId = Guid.NewGuid();
 
 
-        public Mp3PackSellingWizard(IPack goldPack, ILicenseChecker licenseChecker, IMp3PackStateMachine stateMachine, IPackSaleUiService packSaleUiService, IKeyActivationStatisticsSender keyActivationStatisticsSender, IAnalytics analytics, IPaymentSystem payPalPaymentSystem, IReactivateKeyService reactivateKeyService, IReferralSystemService referralSystemService, IBusinessFeature giraffeDisplayCondition, IOfferAnalyticsSender offerAnalyticsSender, IDiscountOfferAnalyticsSender discountOfferAnalyticsSender, ICompatibilityChecker inAppCompatibilityChecker, IPaymentSystem fastSpringPaymentSystem, IPaymentSystem inAppFastspringPaymentSystem)
+        public Mp3PackSellingWizard(IPack mp3Pack, ILicenseChecker licenseChecker, IMp3PackStateMachine stateMachine, IPackSaleUiService packSaleUiService, IKeyActivationStatisticsSender keyActivationStatisticsSender, IAnalytics analytics, IPaymentSystem payPalPaymentSystem, IReactivateKeyService reactivateKeyService, IReferralSystemService referralSystemService, IBusinessFeature giraffeDisplayCondition, IOfferAnalyticsSender offerAnalyticsSender, IDiscountOfferAnalyticsSender discountOfferAnalyticsSender, ICompatibilityChecker inAppCompatibilityChecker, IPaymentSystem fastSpringPaymentSystem, IPaymentSystem inAppFastspringPaymentSystem)
         {
-            _goldPack = goldPack;
+            _mp3Pack = mp3Pack;
             _licenseChecker = licenseChecker;
 
             _stateMachine = stateMachine;
@@ -186,7 +186,7 @@ namespace Monetization.Wizards.Mp3Pack
         {
             // Activation comes first. Statistics are sent and the success dialog is shown only
             // after Activate returns without throwing.
-            _goldPack.Activate(e.Key);
+            _mp3Pack.Activate(e.Key);
             // The statistics sender is optional and may be null.
             if (_keyActivationStatisticsSender != null)
                 _keyActivationStatisticsSender.SendKeyActivation(e.Key);
@@ -209,8 +209,8 @@ namespace Monetization.Wizards.Mp3Pack
         {
             // If the pack is already installed, the offer is skipped and the installed key is
             // shown instead.
-            if (_goldPack.IsInstalled)
-                _stateMachine.Fire(Mp3PackStateMachineTrigger.EnterKeyInstalledShow, _goldPack.GetLicense().Key);
+            if (_mp3Pack.IsInstalled)
+                _stateMachine.Fire(Mp3PackStateMachineTrigger.EnterKeyInstalledShow, _mp3Pack.GetLicense().Key);
             else
                 _stateMachine.Fire(Mp3PackStateMachineTrigger.OfferShow);
         }
@@ -258,7 +258,7 @@ namespace Monetization.Wizards.Mp3Pack
         {
             if (_reactivateKeyService.TryReactivateKey(key))
             {
-                _goldPack.Activate(key);
+                _mp3Pack.Activate(key);
                 if (_keyActivationStatisticsSender != null)
                     _keyActivationStatisticsSender.SendKeyActivation(key);
                 _packSaleUiService.CloseEnterKey();

@@ -25,7 +25,7 @@ namespace Monetization.Wizards.Mp3Pack
     /// </summary>
     public class Mp3PackSellingWizardFactory : IMp3PackSellingWizardFactory
     {
-        private readonly IPack _goldPack;
+        private readonly IPack _mp3Pack;
         private readonly INavigator _navigator;
         private readonly ISubscriptionPricesProvider _subscriptionPricesProvider;
         private readonly IOfferCurrencyProvider _offerCurrencyProvider;
@@ -48,9 +48,9 @@ namespace Monetization.Wizards.Mp3Pack
         private readonly IPaymentSystem _inAppFastspringPaymentSystem;
 
 
-        public Mp3PackSellingWizardFactory(IPack goldPack, INavigator navigator, ISubscriptionPricesProvider subscriptionPricesProvider, IOfferCurrencyProvider offerCurrencyProvider, IKeyValidationTextProvider keyValidationTextProvider, ILicenseChecker licenseChecker, INotifyDialogShower dialogShower, IExecutor executor, IKeyActivationStatisticsSender keyActivationStatisticsSender, IAnalytics analytics, IPaymentSystem payPalPaymentSystem, IReactivateKeyService reactivateKeyService, IReferralSystemService referralSystemService, IBusinessFeature giraffeDisplayCondition, IPackOffersFactory packOffersFactory, IOfferDesignProvider offerDesignProvider, IOfferAnalyticsSender offerAnalyticsSender, IDiscountOfferAnalyticsSender discountOfferAnalyticsSender, ICompatibilityChecker inAppCompatibilityChecker, IPaymentSystem fastSpringPaymentSystem, IPaymentSystem inAppFastspringPaymentSystem)
+        public Mp3PackSellingWizardFactory(IPack mp3Pack, INavigator navigator, ISubscriptionPricesProvider subscriptionPricesProvider, IOfferCurrencyProvider offerCurrencyProvider, IKeyValidationTextProvider keyValidationTextProvider, ILicenseChecker licenseChecker, INotifyDialogShower dialogShower, IExecutor executor, IKeyActivationStatisticsSender keyActivationStatisticsSender, IAnalytics analytics, IPaymentSystem payPalPaymentSystem, IReactivateKeyService reactivateKeyService, IReferralSystemService referralSystemService, IBusinessFeature giraffeDisplayCondition, IPackOffersFactory packOffersFactory, IOfferDesignProvider offerDesignProvider, IOfferAnalyticsSender offerAnalyticsSender, IDiscountOfferAnalyticsSender discountOfferAnalyticsSender, ICompatibilityChecker inAppCompatibilityChecker, IPaymentSystem fastSpringPaymentSystem, IPaymentSystem inAppFastspringPaymentSystem)
         {
-            _goldPack = goldPack;
+            _mp3Pack = mp3Pack;
             _navigator = navigator;
             _subscriptionPricesProvider = subscriptionPricesProvider;
             _offerCurrencyProvider = offerCurrencyProvider;
@@ -109,7 +109,7 @@ namespace Monetization.Wizards.Mp3Pack
             // as the view-model handler on it.
             var packSaleUiService = new PackSaleUiService(packViewModelFactory, _navigator,
                 _dialogShower);
-            return new Mp3PackSellingWizard(_goldPack, _licenseChecker,
+            return new Mp3PackSellingWizard(_mp3Pack, _licenseChecker,
                 new Mp3PackStateMachine(_executor, Mp3PackSellingState.Initial), packSaleUiService,
                 _keyActivationStatisticsSender, _analytics, _payPalPaymentSystem,
                 _reactivateKeyService, _referralSystemService, _giraffeDisplayCondition,

@@ -42,7 +42,7 @@ namespace Monetization.Wizards.RemoveBranding
         private readonly IBusinessFeature _giraffeDisplayCondition;
         private readonly IPackOffersFactory _packOffersFactory;
         private readonly IPaymentParametersBuilder _paymentParametersBuilder;
-        private readonly IOfferDesignProvider _getOfferDesignProvider;
+        private readonly IOfferDesignProvider _offerDesignProvider;
         private readonly IOfferAnalyticsSender _offerAnalyticsSender;
         private readonly IDiscountOfferAnalyticsSender _discountOfferAnalyticsSender;
         private readonly ICompatibilityChecker _inAppCompatibilityChecker;
@@ -65,7 +65,7 @@ namespace Monetization.Wizards.RemoveBranding
             IBusinessFeature giraffeDisplayCondition,
             IPackOffersFactory packOffersFactory,
             IPaymentParametersBuilder paymentParametersBuilder,
-            IOfferDesignProvider getOfferDesignProvider,
+            IOfferDesignProvider offerDesignProvider,
             IOfferAnalyticsSender offerAnalyticsSender,
             IDiscountOfferAnalyticsSender discountOfferAnalyticsSender,
             ICompatibilityChecker inAppCompatibilityChecker,
@@ -92,7 +92,7 @@ namespace Monetization.Wizards.RemoveBranding
             _inAppFastSpringPaymentSystem = inAppFastSpringPaymentSystem;
             _packOffersFactory = packOffersFactory;
             _paymentParametersBuilder = paymentParametersBuilder;
-            _getOfferDesignProvider = getOfferDesignProvider;
+            _offerDesignProvider = offerDesignProvider;
         }
 
         /// <summary>
@@ -113,21 +113,21 @@ namespace Monetization.Wizards.RemoveBranding
             // Otherwise this cast throws InvalidCastException before any wizard is built. The same
             // object supplies both the regular offers and the discount offer, so their prices come
             // from one source.
-            var schemaPricesProvider = (IDiscountPriceProvider)_subscriptionPricesProvider;
-            IOffer discountOffer = _packOffersFactory.GetDiscountRemoveBrandingPackOffers(schemaPricesProvider);
+            var discountPriceProvider = (IDiscountPriceProvider)_subscriptionPricesProvider;
+            IOffer discountOffer = _packOffersFactory.GetDiscountRemoveBrandingPackOffers(discountPriceProvider);
 
             // The discount text is built from the discount value, the discount offer's total price
             // and the currency sign. If prices change after this point, the text shown in this
             // wizard does not follow.
             var discountOfferTextProvider = new GiraffeOfferTextProvider(
                 Monetization.Resources.Monetization.CarambaForRemoveBrandingPack,
-                schemaPricesProvider.GetDiscount(),
+                discountPriceProvider.GetDiscount(),
                 discountOffer.TotalPrice,
                 currency.ToCurrencySign());
             // The discount view model factory is handed to the pack view model factory, so both
             // offer screens come from one source of view models.
             var discountOfferViewModelFactory = new DiscountOfferViewModelFactory(discountOffer, discountOfferTextProvider, packFormsTextProvider);
-            var packViewModelsFactory = new PackViewModelsFactory(_keyValidationTextProvider, packFormsTextProvider, packFeaturesTextProvider, _getOfferDesignProvider, discountOfferViewModelFactory, offers, false);
+            var packViewModelsFactory = new PackViewModelsFactory(_keyValidationTextProvider, packFormsTextProvider, packFeaturesTextProvider, _offerDesignProvider, discountOfferViewModelFactory, offers, false);
             IPackSaleUiService packSaleUiService = new PackSaleUiService(packViewModelsFactory, _navigator, _packActivationNotifyDialogShower);
             // Each wizard gets its own state machine that starts in Initial. Nothing is shown
             // until Start fires a trigger.

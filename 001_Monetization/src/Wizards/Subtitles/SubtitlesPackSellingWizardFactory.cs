@@ -103,15 +103,15 @@ namespace Monetization.Wizards.Subtitles
       // This direct cast requires the subscription prices provider to also implement
       // IDiscountPriceProvider, or every CreateInstance throws. The discount offer is built here
       // even when the discount display condition later hides it.
-      var giraffeSubscriptionPricesProvider = (IDiscountPriceProvider)_subscriptionPricesProvider;
-      var discountOffer = _packOffersFactory.GetDiscountSubtitlesPackOffers(giraffeSubscriptionPricesProvider);
+      var discountPriceProvider = (IDiscountPriceProvider)_subscriptionPricesProvider;
+      var discountOffer = _packOffersFactory.GetDiscountSubtitlesPackOffers(discountPriceProvider);
       // The discount text takes the discount, the offer's total price and the sign of the currency
       // read above, so the text and the offer share the same currency.
-      var devicePackageTextProvider = new GiraffeOfferTextProvider(Resources.Monetization.CarambaForSubtitlesPack,
-                                                                   giraffeSubscriptionPricesProvider.GetDiscount(),
+      var giraffeOfferTextProvider = new GiraffeOfferTextProvider(Resources.Monetization.CarambaForSubtitlesPack,
+                                                                   discountPriceProvider.GetDiscount(),
                                                                    discountOffer.TotalPrice,
                                                                    currency.ToCurrencySign());
-      var discountOfferViewModelFactory = new DiscountOfferViewModelFactory(discountOffer, devicePackageTextProvider, packFormsTextProvider);
+      var discountOfferViewModelFactory = new DiscountOfferViewModelFactory(discountOffer, giraffeOfferTextProvider, packFormsTextProvider);
 
       var packViewModelsFactory = new PackViewModelsFactory(_keyValidationTextProvider,
                                                             packFormsTextProvider,

@@ -122,15 +122,13 @@ namespace Monetization.Wizards.SuperSpeed
             // One-click checkout uses only the first regular offer. First() throws
             // InvalidOperationException if there are no offers.
             var offer = _packOffersFactory.GetSuperSpeedPackOffers(_subscriptionPricesProvider).First();
-            // Despite the variable name, this is an AlreadyHaveKeyUiService bound to the
-            // navigator.
-            var textProvider = new AlreadyHaveKeyUiService(_navigator);
+            var alreadyHaveKeyUiService = new AlreadyHaveKeyUiService(_navigator);
             var alreadyHaveKeyTextProvider =
                 _alreadyHaveKeyTextProvidersFactory.Create(AlreadyHaveKeyTextProviderType.SuperSpeed);
             // No PayPal system is passed here. One-click checkout can only pay through the two
             // FastSpring systems, chosen by the compatibility checker.
             return new OneClickToCheckoutSellingWizard(_superSpeedPack, offer,
-                _fastSpringPaymentSystem, _inAppFastSpringPaymentSystem, _inAppCompatibilityChecker, textProvider, alreadyHaveKeyTextProvider,
+                _fastSpringPaymentSystem, _inAppFastSpringPaymentSystem, _inAppCompatibilityChecker, alreadyHaveKeyUiService, alreadyHaveKeyTextProvider,
                 _superSpeedPackLicenseChecker, _reactivateKeyService, _keyActivationStatisticsSender, _dialogShower, _offerAnalyticsSender);
         }
     }
