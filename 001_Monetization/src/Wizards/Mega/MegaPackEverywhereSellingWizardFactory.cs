@@ -202,7 +202,7 @@ namespace Monetization.Wizards.Mega
 
             // Each wizard gets its own state machine, so two open wizards never share purchase
             // state.
-            var megaPackSellingWizard = new MegaPackEverywhereSellingWizard(
+            return new MegaPackEverywhereSellingWizard(
                 _megaPack,
                 _megaPackLicenseChecker,
                 new MegaPackEverywhereStateMachine(_asyncExecutor),
@@ -223,8 +223,6 @@ namespace Monetization.Wizards.Mega
                 _discountOfferAnalyticsSender,
                 _inAppSuccessfulPaymentDetector,
                 _autoActivationService);
-
-            return megaPackSellingWizard;
         }
 
         /// <summary>

@@ -273,7 +273,7 @@ namespace Monetization.Wizards.RemoveBranding
 
         #endregion
 
-        #region Implementation of IPackSellingWizard
+        #region Implementation of IRemoveBrandingPackSellingWizard
 
         private void StartInternal()
         {

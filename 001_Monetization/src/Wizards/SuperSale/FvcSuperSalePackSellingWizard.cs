@@ -99,12 +99,10 @@ namespace Monetization.Wizards.SuperSale
 
         private void UrlFastspringOpening(object sender, OfferAcceptedEventArgs offerAcceptedEventArgs)
         {
-            var offer = offerAcceptedEventArgs.Offer;
-
             SendAnalyticsOnPayWithCardButtonClicked(offerAcceptedEventArgs);
 
             // A new Guid per attempt keeps each checkout's session id distinct.
-            var paymentInfo = new PaymentInfo(Guid.NewGuid(), offer);
+            var paymentInfo = new PaymentInfo(Guid.NewGuid(), offerAcceptedEventArgs.Offer);
             // Payment analytics are optional. When present, they get the session id before
             // checkout opens, so the report precedes the payment.
             _paymentAnalyticsSender?.Send(paymentInfo.PaymentSessionId);

@@ -88,10 +88,9 @@ namespace Monetization.Wizards.SuperSale {
 			var stateMachine = new FvcSuperSalePackStateMachine(_asyncExecutor, FvcSuperSalePackSellingState.Initial);
 			var packUiService = new FvcSuperSalePackUiService(viewModelsFactory, _navigator, _dialogShower);
 
-			var instance = new FvcSuperSalePackSellingWizard(_superSalePack, _licenseChecker, stateMachine,
+			return new FvcSuperSalePackSellingWizard(_superSalePack, _licenseChecker, stateMachine,
 				packUiService, _keyActivationStatisticsSender, _analytics, _fastSpringPaymentSystem, _inAppFastSpring, _inAppCompatibilityChecker, _reactivateKeyService,
 				_paymentAnalyticsSender, offer);
-			return instance;
 		}
 	}
 }

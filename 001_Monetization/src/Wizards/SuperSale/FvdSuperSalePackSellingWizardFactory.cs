@@ -87,9 +87,8 @@ namespace Monetization.Wizards.SuperSale
 			var stateMachine = new FvdSuperSalePackStateMachine(_asyncExecutor, FvdSuperSalePackSellingState.Initial);
 			var packUiService = new FvdSuperSalePackUiService(viewModelsFactory, _navigator, _dialogShower);
 
-			var instance = new FvdSuperSalePackSellingWizard(_superSalePack, _licenseChecker, stateMachine, 
+			return new FvdSuperSalePackSellingWizard(_superSalePack, _licenseChecker, stateMachine, 
                 packUiService, _keyActivationStatisticsSender, _analytics, _payPalPaymentSystem, _fastSpringPaymentSystem, _inAppFastSpringPaymentSystem, _reactivateKeyService, _inAppCompatibilityChecker, _offerAnalyticsSender);
-			return instance;
 		}
 
         /// <summary>
@@ -104,9 +103,8 @@ namespace Monetization.Wizards.SuperSale
             
             // A new AlreadyHaveKeyUiService per instance, so the key-entry UI is never shared
             // between wizards.
-            var instance = new OneClickToCheckoutSellingWizard(_superSalePack, offer, _fastSpringPaymentSystem, _inAppFastSpringPaymentSystem, _inAppCompatibilityChecker,
+            return new OneClickToCheckoutSellingWizard(_superSalePack, offer, _fastSpringPaymentSystem, _inAppFastSpringPaymentSystem, _inAppCompatibilityChecker,
                 new AlreadyHaveKeyUiService(_navigator), alreadyHaveKeyTextProvider, _licenseChecker, _reactivateKeyService, _keyActivationStatisticsSender, _dialogShower, _offerAnalyticsSender);
-            return instance;
         }
     }
 }

@@ -126,10 +126,9 @@ namespace Monetization.Wizards.SuperSpeed
 
         private void PayPalShoppingCartOpening(object sender, OfferAcceptedEventArgs offerAcceptedEventArgs)
         {
-            var offer = offerAcceptedEventArgs.Offer;
             // Each checkout attempt gets a new Guid, so two clicks never share a payment session
             // id.
-            var paymentInfo = new PaymentInfo(Guid.NewGuid(), offer);
+            var paymentInfo = new PaymentInfo(Guid.NewGuid(), offerAcceptedEventArgs.Offer);
             _payPalPaymentSystem.Pay(paymentInfo);
 
             // This must run before UrlOpened is fired. The analytics read State to tell the
@@ -153,11 +152,9 @@ namespace Monetization.Wizards.SuperSpeed
 
         private void UrlFastspringOpening(object sender, OfferAcceptedEventArgs offerAcceptedEventArgs)
         {
-            var offer = offerAcceptedEventArgs.Offer;
-
             SendAnalyticsOnPayWithCardButtonClicked(offerAcceptedEventArgs);
 
-            var paymentInfo = new PaymentInfo(Guid.NewGuid(), offer);
+            var paymentInfo = new PaymentInfo(Guid.NewGuid(), offerAcceptedEventArgs.Offer);
 
             // The in-app checkout is used only when the compatibility check passes. Otherwise the
             // other FastSpring system takes the same payment info.

@@ -156,9 +156,7 @@ namespace Monetization.Wizards.Web {
         }
 
         private void ShowOffer(object sender, EventArgs eventArgs) {
-            string packType = PackType.WebPack.ToString();
-
-            SendShowOfferEvent(packType);
+            SendShowOfferEvent(PackType.WebPack.ToString());
             _packSaleUiService.ShowOffer();
         }
 
@@ -166,9 +164,7 @@ namespace Monetization.Wizards.Web {
             // When the discount feature does not apply, the discount step is treated as a close
             // and CloseClicked is fired instead.
             if (_giraffeDisplayCondition.IsApplicable()) {
-                string packType = PackType.WebPack.ToString();
-
-                SendShowDiscountOfferEvent(packType);
+                SendShowDiscountOfferEvent(PackType.WebPack.ToString());
                 _packSaleUiService.ShowDiscountOffer();
             }
             else {
